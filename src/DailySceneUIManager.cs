@@ -94,7 +94,7 @@ public class DailySceneUIManager : MonoBehaviour
         if(!UserData.Instance.GetService().IfDailyCompleted && UserData.Instance.GetService().LastLoginMonth <= System.DateTime.Today.Month
             && !UserData.Instance.GetService().MonthlyProgress.Contains(System.DateTime.Today.Day))
         {
-            string fileName = Functions.Instance.GetChallengeLevelFileName();
+            string fileName = LevelManager.Instance.GetChallengeLevelFileName();
             LevelData data = LevelManager.Instance.ReadDailyData(fileName);
             if (data == null)
             {

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Conf;
-using UnityEngine.SocialPlatforms;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

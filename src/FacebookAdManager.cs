@@ -1,6 +1,5 @@
 using AudienceNetwork;
 using AudienceNetwork.Utility;
-using NorsaNoUtilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,10 +4,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using ElbeLor.Pelnoro.Core;
-using ElbeLor.Pelnoro.Core.Model;
 using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.GameEngine.Libs.Log;
-using ElbeLor.GameEngine.Libs.Net;
 using ElbeLor.Pelnoro.Conf;
 
 public class MainSceneManager : MonoBehaviour

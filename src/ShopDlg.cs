@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Core.UI;
 using ElbeLor.Pelnoro.Conf;
 

@@ -20,7 +20,8 @@ public class SuperSaleManager
 
     public static bool IsShowSuperSale()
     {
-        return false;
+        long start = UserData.Instance.GetService().SaleStartTimeStamp;
+        return start != 0 && (System.DateTime.Now.Ticks - start) / 10000000 < SuperSaleConfig.SuperSaleTime;
     }
 
     /// <summary>

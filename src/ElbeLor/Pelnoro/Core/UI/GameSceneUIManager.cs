@@ -364,6 +364,7 @@ namespace ElbeLor.Pelnoro.Core.UI
 
 		public void AskFriendClicked()
 		{
+			AskFriend();
 		}
 
 		public void RewardVideoBtnClicked()

@@ -185,6 +185,12 @@ namespace ElbeLor.Pelnoro.Core.UI
 
             CheckAchievement();
             CheckMessages();
+            // A newer version found by InitGame's check is announced once, ahead of the rest.
+            if (GlobalVariables.ShowUpdate)
+            {
+                GlobalVariables.ShowUpdate = false;
+                GlobalVariables.DialogOpenList.Enqueue("UpdateDlg");
+            }
             int leaveDay = TimeManager.GetLeaveDay();
             Debug.Log("leve day " + leaveDay);
             GlobalVariables.RewardRecallDay = NotificationManager.GetNotificationRewardDay(leaveDay);

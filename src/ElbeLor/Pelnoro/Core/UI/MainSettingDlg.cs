@@ -165,6 +165,7 @@ namespace ElbeLor.Pelnoro.Core.UI
         }
         public void BtnHowToPlayClicked()
         {
+            DialogManager.Instance.ShowDialog("HowToPlayExtraDlg");
         }
         public void BtnNotificationClicked()
         {

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+public static class MathTool
+{
+	/// <summary>
+	/// A key picked with probability weight / total weight; "None" when the total is 0.
+	/// </summary>
+	public static string GetRandomKeyFromWeightDict(Dictionary<string, int> dict)
+	{
+		int total = 0;
+		foreach (int weight in dict.Values) {
+			total += weight;
+		}
+		if (total <= 0) {
+			return "None";
+		}
+		int seed = UnityEngine.Random.Range(0, total);
+		foreach (KeyValuePair<string, int> kvp in dict) {
+			if (seed < kvp.Value) {
+				return kvp.Key;
+			}
+			seed -= kvp.Value;
+		}
+		return "None";
+	}
+}
