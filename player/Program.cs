@@ -33,16 +33,18 @@ public static class Program
 		Player.AddScene ("LogoScene", () => {
 			MainCamera ();
 			GameObject myGame = new GameObject ("MyGame");
-			new GameObject ("UI").transform.SetParent (myGame.transform);
-			myGame.AddComponent<ElbeLor.Pelnoro.Core.UI.UIManager> ();
-			myGame.AddComponent<ElbeLorAdManager> ();
-			myGame.AddComponent<AdmobManager> ();
-			myGame.AddComponent<AppLoveinManager> ();
-			myGame.AddComponent<UnityAdsManager> ();
-			myGame.AddComponent<ChartBoostManager> ();
-			myGame.AddComponent<FacebookAdManager> ();
-			myGame.AddComponent<FacebookUtilities> ();
-			myGame.AddComponent<Purchaser> ();
+			GameObject ui = new GameObject ("UI");
+			ui.transform.SetParent (myGame.transform);
+			ui.transform.localScale = new Vector3 (0.01f, 0.01f, 1);
+			Manager<ElbeLor.Pelnoro.Core.UI.UIManager> (myGame);
+			Manager<ElbeLorAdManager> (myGame);
+			Manager<AdmobManager> (myGame);
+			Manager<AppLoveinManager> (myGame);
+			Manager<UnityAdsManager> (myGame);
+			Manager<ChartBoostManager> (myGame);
+			Manager<FacebookAdManager> (myGame);
+			Manager<FacebookUtilities> (myGame);
+			Manager<Purchaser> (myGame);
 			new GameObject ("LoadingImg").AddComponent<UnityEngine.UI.Image> ();
 			new GameObject ("InitGame").AddComponent<InitGame> ();
 		});
@@ -60,18 +62,56 @@ public static class Program
 		});
 		Player.AddScene ("GameScene", () => {
 			Camera camera = MainCamera ();
-			// TODO board
+			GameObject gameLogic = new GameObject ("GameLogic");
+			gameLogic.transform.position = new Vector3 (0, -3.4f, 0);
+			GameObject pan = new GameObject ("Pan");
+			pan.transform.SetParent (gameLogic.transform, false);
+			new GameObject ("CenterPoint").transform.SetParent (pan.transform, false);
+			pan.AddComponent<Pan> ();
+			GameObject lineDrawer = new GameObject ("LineDrawer");
+			lineDrawer.transform.SetParent (gameLogic.transform, false);
+			lineDrawer.AddComponent<LineRenderer> ();
+			lineDrawer.AddComponent<LineDrawer> ();
+			gameLogic.AddComponent<GameLogic> ();
+			GameObject canvas = new GameObject ("GameCanvas");
+			canvas.AddComponent<Canvas> ();
+			canvas.transform.localScale = new Vector3 (0.01f, 0.01f, 1);
+			GameObject preview = new GameObject ("TextPreview");
+			preview.transform.SetParent (canvas.transform, false);
+			preview.transform.localPosition = new Vector3 (0, -130, 0);
+			preview.AddComponent<UnityEngine.UI.Text> ();
+			GameObject board = new GameObject ("WordRegion");
+			board.transform.SetParent (canvas.transform, false);
+			board.transform.localPosition = new Vector3 (0, 230, 0);
+			((RectTransform)board.transform).sizeDelta = new Vector2 (680, 600);
+			WordRegion wordRegion = board.AddComponent<WordRegion> ();
+			wordRegion.camera = camera;
+			wordRegion.textPreview = preview.AddComponent<TextPreview> ();
+			wordRegion.canvas = board;
+			wordRegion.cell = Resources.Load<GameObject> ("Prefabs/Game/Cell");
+			wordRegion.letter = Resources.Load<GameObject> ("Prefabs/Game/Letter");
+			wordRegion.wordStarEffect = Resources.Load<GameObject> ("Prefabs/Game/WordStar");
 		});
 		Player.AddScene ("ChapterScene", () => {
 			MainCamera ();
-			ChapterSceneManager manager = new GameObject ("ChapterSceneManager").AddComponent<ChapterSceneManager> ();
-			manager.chapters = new GameObject ("chapters");
-			manager.chapters.transform.SetParent (manager.transform);
+			GameObject chapterScene = new GameObject ("ChapterSceneManager");
+			chapterScene.SetActive (false);
+			GameObject chapters = new GameObject ("chapters");
+			chapters.transform.SetParent (chapterScene.transform);
+			chapterScene.AddComponent<ChapterSceneManager> ().chapters = chapters;
+			chapterScene.SetActive (true);
 		});
 		Player.AddScene ("DailyScene", () => {
 			MainCamera ();
 			new GameObject ("DailySceneManager").AddComponent<DailySceneManager> ();
 		});
+	}
+
+	static void Manager<T> (GameObject myGame) where T : Component
+	{
+		GameObject manager = new GameObject (typeof (T).Name);
+		manager.transform.SetParent (myGame.transform);
+		manager.AddComponent (typeof (T));
 	}
 
 	static Camera MainCamera ()

@@ -30,6 +30,7 @@ public class InitGame : MonoBehaviour
     private void Awake()
     {
         ElbeLor.Pelnoro.Conf.Configs.Init();
+        DontDestroyOnLoad(GameObject.Find("MyGame"));
         SdkManager.InitSDK();
         UserData.Instance.Load();
 		LogManager.Debug (LogTags.GENERAL, "***********   Game Init   ************");
