@@ -31,8 +31,8 @@ public class AchievementManager
 		new Achievement("WordFound3", Constants.TypeWordFound, 2000, 100, "Find 2000 words"),
 		new Achievement("ExtraWordFound1", Constants.TypeExtraWordFound, 10, 20, "Find 10 extra words"),
 		new Achievement("ExtraWordFound2", Constants.TypeExtraWordFound, 100, 50, "Find 100 extra words"),
-		new Achievement("CoinWordFound1", Constants.TypeCoinWordFound, 10, 20, "Find 10 coin letters"),
-		new Achievement("CoinWordFound2", Constants.TypeCoinWordFound, 100, 50, "Find 100 coin letters"),
+		new Achievement("CoinWordFound1", Constants.TypeCoinWordFound, 10, 20, "Find 10 coin words"),
+		new Achievement("CoinWordFound2", Constants.TypeCoinWordFound, 100, 50, "Find 100 coin words"),
 		new Achievement("HintUsed1", Constants.TypeHintUsed, 5, 20, "Use 5 hints"),
 		new Achievement("HintUsed2", Constants.TypeHintUsed, 50, 50, "Use 50 hints")
 	};

@@ -50,7 +50,7 @@ public class FacebookUtilities : MonoBehaviour
 			return;
 		}
 		LoadFriends ();
-		// The cloud save decides what follows: ForceRecoverDlg when it is ahead, else the login notice.
+		// The cloud save decides what follows: ForceRecoverDlg when it is ahead, else the first login's notice.
 		loggingIn = true;
 		GetAllData ();
 		EventManager.Instance.TriggerEvent (Constants.FacebookStatusChanged);
@@ -58,10 +58,12 @@ public class FacebookUtilities : MonoBehaviour
 
 	public void LogOutFacebook ()
 	{
-		FB.LogOut ();
 		messages.Clear ();
 		friendsData.Clear ();
 		invitableFriendsData.Clear ();
+		// Still logged in here, so the main menu's inbox badge is emptied.
+		MainSceneUIManager.Instance.CheckMessages ();
+		FB.LogOut ();
 		InboxDlg.Instance.ClearListAfterLogout ();
 		InviteFriendsDlg.Instance.ClearListAfterLogout ();
 		EventManager.Instance.TriggerEvent (Constants.FacebookStatusChanged);
@@ -100,6 +102,7 @@ public class FacebookUtilities : MonoBehaviour
 			Dictionary<string, object> request = (Dictionary<string, object>)entry;
 			messages [(string)((Dictionary<string, object>)request ["from"]) ["id"]] = (string)request ["id"];
 		}
+		MainSceneUIManager.Instance.CheckMessages ();
 	}
 
 	/// <summary>
@@ -111,6 +114,13 @@ public class FacebookUtilities : MonoBehaviour
 			if (string.IsNullOrEmpty (result.Error)) {
 				UserData.Instance.GetService ().Coin += GameConfig.SendGiftReward;
 				UserData.Instance.Save ();
+				foreach (KeyValuePair<string, string> message in messages) {
+					if (message.Value == requestId) {
+						messages.Remove (message.Key);
+						break;
+					}
+				}
+				MainSceneUIManager.Instance.CheckMessages ();
 			}
 		});
 	}
@@ -167,7 +177,7 @@ public class FacebookUtilities : MonoBehaviour
 		} else {
 			// This phone is as far as the cloud or further: its data goes up.
 			UserData.Instance.SaveToServer ();
-			if (loggingIn) {
+			if (loggingIn && UserData.Instance.GetService ().FirstTimeLogin) {
 				DialogManager.Instance.ShowDialog ("LoginNoticeDlg");
 			}
 		}

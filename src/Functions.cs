@@ -56,6 +56,8 @@ public class Functions : MonoBehaviour
 			data.IfPlayedDailyToday = false;
 			data.IfDailyCompleted = false;
 			data.RewardVideoWatchCount = 0;
+			data.ButterflyNum = 0;
+			data.DailyHasSavedProgress = false;
 		}
 		if (today.Month != data.LastLoginMonth || today.Year != data.LastLoginYear)
 		{
@@ -64,7 +66,6 @@ public class Functions : MonoBehaviour
 		data.LastLoginTime = today.Ticks;
 		data.LastLoginMonth = today.Month;
 		data.LastLoginYear = today.Year;
-		UserData.Instance.Save();
 	}
 
 	public void FadeOut(GameObject obj, float time, float delay, bool destroy)

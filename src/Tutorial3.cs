@@ -21,7 +21,8 @@ public class Tutorial3 : MonoBehaviour {
     {
         instance = this;
         UpdateCamera();
-        // Swiping stays off until the tutorial is finished.
+        // Swiping and the game buttons stay off until the tutorial is finished.
+        GameSceneUIManager.Instance.ToggleAllBtnClickEvents(false);
         GameLogic.Instance.gameObject.transform.Find("LineDrawer").gameObject.SetActive(false);
     }
 

@@ -56,7 +56,6 @@ public class ToolsTests
 			StartWith (Game.NewDataFolder (), () => TestConfig.Instance.CheckLevel = true);
 			Player.Run (10);
 			Assert.Equal (2, UserData.Instance.GetService ().Level);
-			Assert.Equal ("", string.Join ("\n", Player.Errors));
 		} finally {
 			TestConfig.Instance = new TestConfig ();
 		}

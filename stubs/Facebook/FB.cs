@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity); no Facebook service here.
 // The social graph (the player's id and name, friends, invitable_friends, apprequests) is read from the
 // JSON file that the setting FACEBOOK_GRAPH names, or that a test sets in FB.GraphFile; login succeeds
-// when there is a graph. Graph answers are shaped as the Graph API's; changes stay in memory.
+// when there is a graph. Graph answers are shaped as the Graph API's; changes (POST, DELETE) are written back
+// to the file, as the service keeps them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -141,6 +142,7 @@ namespace Facebook.Unity
 				}
 				result = Result.Of(new JObject { ["data"] = data });
 			}
+			if (method != HttpMethod.GET && result.Error == null) File.WriteAllText(graphFile, graph.ToString());
 			callback?.Invoke(result);
 		}
 
@@ -153,6 +155,7 @@ namespace Facebook.Unity
 			}
 			string id = (++requestCount).ToString();
 			List<string> ids = to == null ? new List<string>() : to.ToList();
+			UnityEngine.Debug.Log("Facebook request " + id + " \"" + message + "\" sent to " + string.Join(",", ids));
 			Result result = Result.Of(new JObject { ["request"] = id, ["to"] = string.Join(",", ids) });
 			result.RequestID = id;
 			result.To = ids;

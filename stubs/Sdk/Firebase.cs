@@ -1,6 +1,7 @@
 // Stand-in for the Firebase SDK (FirebaseApp, Analytics, Remote Config; not available here).
 // Remote Config fetches from the JSON object file that the setting FIREBASE_REMOTE_CONFIG names;
-// with no setting, or a file that cannot be read, the fetch fails as it does offline.
+// with no setting, or a file that cannot be read, the fetch fails as it does offline. As the SDK
+// does, the activated values are kept on the device and are active again at the next start.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -65,10 +66,14 @@ namespace Firebase.RemoteConfig {
 			return Convert.ToString(v, CultureInfo.InvariantCulture);
 		}
 
+		static string ActivePath { get { return Path.Combine(Application.persistentDataPath, "FirebaseRemoteConfig.json"); } }
+
 		public static void SetDefaults(IDictionary<string, object> values) {
 			lock (sync) {
 				defaults = new Dictionary<string, string>();
 				foreach (KeyValuePair<string, object> kv in values) defaults[kv.Key] = Text(kv.Value);
+				// The game's first call: the values kept on the device are active again.
+				active = File.Exists(ActivePath) ? JObject.Parse(File.ReadAllText(ActivePath)).ToObject<Dictionary<string, string>>() : new Dictionary<string, string>();
 			}
 		}
 
@@ -96,6 +101,7 @@ namespace Firebase.RemoteConfig {
 				if (fetched == null) return false;
 				active = fetched;
 				fetched = null;
+				File.WriteAllText(ActivePath, JObject.FromObject(active).ToString());
 				return true;
 			}
 		}

@@ -50,6 +50,7 @@ namespace ElbeLor.Pelnoro.Core
 
 			ui.ShowUI();
 			ui.ShowButtons();
+			ui.ShowSuperSale();
 			// The prize button comes with the extra-word tutorial; an unclaimed prize pulses once the
 			// buttons have grown back.
 			ui.prizeBtn.SetActive(data.TutorialProgress >= 6);

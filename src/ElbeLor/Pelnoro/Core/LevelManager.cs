@@ -178,15 +178,14 @@ namespace ElbeLor.Pelnoro.Core
         }
 
         /// <summary>
-        /// Development check that only logs problems. The loop starts at 1 and stops before
-        /// TotalLevel, so the level numbered TotalLevel is never checked, and a missing level file
-        /// throws and ends the run.
+        /// Development check that only logs problems, each on a "######" line. It checks levels 1 to
+        /// TotalLevel; a missing level file throws and ends the run.
         /// </summary>
         public void CheckLevels() {
             string targetFile = "words";
             TextAsset jsonFile = Resources.Load(targetFile) as TextAsset;
             string[] words = jsonFile.text.Split('\n');
-            for (int i = 1; i < GameConfig.TotalLevel; i++) {
+            for (int i = 1; i <= GameConfig.TotalLevel; i++) {
                 Debug.Log("level " + i);
                 string levelStr = "Levels/Level_" + i;
                 TextAsset levelFile = Resources.Load(levelStr) as TextAsset;
@@ -218,6 +217,9 @@ namespace ElbeLor.Pelnoro.Core
                 foreach (string answer in levelData.Answers) {
                     if (!CheckWordIndex(answer)) {
                         Debug.Log("######Level " + i + "can not fill answer");
+                    }
+                    if (!IsWordInLib(words, answer)) {
+                        Debug.Log("######Level " + i + " " + answer + " not in words");
                     }
                     foreach (string extraword in levelData.ExtraWords) {
                         if (extraword == answer) {

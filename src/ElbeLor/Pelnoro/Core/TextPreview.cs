@@ -26,7 +26,8 @@ namespace ElbeLor.Pelnoro.Core
 		private bool extraWord;
 
 		/// <summary>
-		/// Setting a new word stops any fade still running and shows it in the plain colour.
+		/// Setting a new word stops any fade still running (an extra word still waiting flies off
+		/// first) and shows it in the plain colour.
 		/// </summary>
 		public string text {
 			get {
@@ -34,7 +35,9 @@ namespace ElbeLor.Pelnoro.Core
 			}
 			set {
 				fadeId++;
-				extraWord = false;
+				if (extraWord) {
+					ShowExtraWordAnime();
+				}
 				label.color = NormalColor;
 				label.text = value;
 			}

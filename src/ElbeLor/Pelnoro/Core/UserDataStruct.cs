@@ -71,7 +71,7 @@ namespace ElbeLor.Pelnoro.Core
 		public int SuperSaleType;
 		public long SaleStartTimeStamp;
 		public long SaleCDStartTimeStamp;
-		public bool RewardVideoTutorialFinished;
+		public bool RewardVideoTutorialFinished = true;	// no reward video tutorial exists, so none holds the button back
 		public int RewardVideoWatchCount;	// today
 
 		// logins, versions, settings

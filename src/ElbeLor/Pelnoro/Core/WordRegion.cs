@@ -254,6 +254,11 @@ namespace ElbeLor.Pelnoro.Core
 
 		public bool CheckProgress() {
 			Debug.Log("CheckProgress");
+			// Maps saved for a grid of another size do not fit this level.
+			if(UserData.Instance.GetService().HintWordMap.Length != levelData.WordMap.Length || UserData.Instance.GetService().FillWordMap.Length != levelData.WordMap.Length) {
+				Debug.Log("WordMap Size Error");
+				return false;
+			}
 			for(int i = 0; i < UserData.Instance.GetService().HintWordMap.Length; i ++ ) {
 				if(UserData.Instance.GetService().HintWordMap[i] && levelData.WordMap[i] == ' ') {
 					Debug.Log("HintWordMap Error");
@@ -261,7 +266,7 @@ namespace ElbeLor.Pelnoro.Core
 				}
 			}
 			for(int i = 0; i < UserData.Instance.GetService().FillWordMap.Length; i ++ ) {
-				if(UserData.Instance.GetService().HintWordMap[i] && levelData.WordMap[i] == ' ') {
+				if(UserData.Instance.GetService().FillWordMap[i] && levelData.WordMap[i] == ' ') {
 					Debug.Log("FillWordMap Error");
 					return false;
 				}
@@ -314,7 +319,7 @@ namespace ElbeLor.Pelnoro.Core
 				}
 			}
 			for(int i = 0; i < UserData.Instance.GetService().DailyFillWordMap.Length; i ++ ) {
-				if(UserData.Instance.GetService().DailyHintWordMap[i] && levelData.WordMap[i] == ' ') {
+				if(UserData.Instance.GetService().DailyFillWordMap[i] && levelData.WordMap[i] == ' ') {
 					Debug.Log("FillWordMap Error");
 					return false;
 				}
@@ -994,10 +999,11 @@ namespace ElbeLor.Pelnoro.Core
 			if(GlobalVariables.GameType == Constants.DailyChallenge)
 			{
 				// When the found word crosses the butterfly's cell, the butterfly counts as
-				// delivered even though it was not its own word.
+				// delivered even though it was not its own word. If that finished its word,
+				// MoveButterfly delivers it.
 				if(checkWord != currButterflyWord) {
 					List<Cell> cells = answerInfo[checkWord];
-					if(cells.Contains(currButterflyCell)) {
+					if(cells.Contains(currButterflyCell) && !CheckIfWordFilled(currButterflyWord)) {
 						FlyToTop();
 					}
 				}

@@ -16,6 +16,8 @@ namespace ElbeLor.Pelnoro.Core.UI
         public Button buttonConfirm;
         public Button buttonClose;
         private UnityEngine.Events.UnityAction eventListener;
+        // Set once the notice has been shown: DialogManager also hides it when creating it at launch.
+        private bool shown;
 
         protected override void Awake()
         {
@@ -68,6 +70,7 @@ namespace ElbeLor.Pelnoro.Core.UI
         {
             buttonConfirm.interactable = true;
             buttonClose.interactable = true;
+            shown = true;
             EventManager.Instance.StartListening(Constants.CoinFlyComplete, eventListener);
 
             if (UserData.Instance.GetService().FirstTimeLogin)
@@ -82,9 +85,9 @@ namespace ElbeLor.Pelnoro.Core.UI
         }
         private void OnDisable()
         {
-            // Hiding the dialog by any route uses up the first-login bonus, but this path does not
-            // save it.
-            if (UserData.Instance.GetService().FirstTimeLogin)
+            // Hiding the shown dialog by any route uses up the first-login bonus, but this path does
+            // not save it.
+            if (shown && UserData.Instance.GetService().FirstTimeLogin)
             {
                 UserData.Instance.GetService().FirstTimeLogin = false;
             }

@@ -45,13 +45,14 @@ namespace ElbeLor.Pelnoro.Core.UI
             {
                 bonusTag.SetActive(false);
                 // While logged in the button logs out and hides the bonus tag; when logged out it
-                // reads "Data Sync".
-                loginFacebookBtn.GetComponentInChildren<Text>().text = "Logout";
+                // reads "Data Sync". The panel may be hidden when the status changes, so the label is
+                // found among inactive children too.
+                loginFacebookBtn.GetComponentInChildren<Text>(true).text = "Logout";
             }
             else
             {
                 bonusTag.SetActive(true);
-                loginFacebookBtn.GetComponentInChildren<Text>().text = "Data Sync";
+                loginFacebookBtn.GetComponentInChildren<Text>(true).text = "Data Sync";
             }
         }
 
