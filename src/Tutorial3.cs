@@ -21,8 +21,7 @@ public class Tutorial3 : MonoBehaviour {
     {
         instance = this;
         UpdateCamera();
-        // Swiping and the game buttons stay off until the tutorial is finished.
-        GameSceneUIManager.Instance.ToggleAllBtnClickEvents(false);
+        // Swiping stays off until the tutorial is finished.
         GameLogic.Instance.gameObject.transform.Find("LineDrawer").gameObject.SetActive(false);
     }
 

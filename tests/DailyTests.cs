@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
-using ElbeLor.GameEngine.Libs.DataStore;
 using ElbeLor.Pelnoro.Conf;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Core.UI;
@@ -14,21 +12,15 @@ using Xunit;
 
 public class DailyTests
 {
-	// A returning player past the tutorials (level 13), saved as the game saves, then changed by set.
+	// A returning player past the tutorials (level 13) and the daily ones, who has spun today, then changed by set.
 	static string Returning (Action<UserDataStruct> set)
 	{
-		string folder = Game.NewDataFolder ();
-		Game.Start (folder);
-		UserDataStruct d = UserData.Instance.GetService ();
-		d.Level = d.CurrentLevel = 13;
-		d.Chapter = d.CurrentChapter = 2;
-		d.TutorialProgress = 7;
-		d.IfDailyTutorialCompleted = d.IfDailyUITutorialCompleted = d.Spinned = true;
-		UserData.Instance.Save ();
-		set (d);
-		MemoryStream st = new MemoryStream ();
-		new BinaryFormatter ().Serialize (st, d);
-		File.WriteAllBytes (folder + "/GameData.dat", new DesEncryption ().Encrypt (st.ToArray ()));
+		string folder = Game.SavePlayer (13, d => {
+			d.TutorialProgress = 7;
+			d.IfDailyTutorialCompleted = d.IfDailyUITutorialCompleted = d.Spinned = true;
+			d.GetUpdatedUsersAchievement = true;	// started on this version before: no save at start
+			set (d);
+		});
 		Game.Start (folder, 4);
 		return folder;
 	}
@@ -55,10 +47,7 @@ public class DailyTests
 	{
 		UnityEngine.Random.InitState (seed);
 		Player.Tap ("VerticalButtons/DailyChallenge");
-		Player.Run (3);
-		// The super sale offered on entering the game (when the main menu did not show it) is closed.
-		Player.Tap ("SuperSaleDlg(Clone)/CloseBtn");
-		Player.Run (1);
+		Player.Run (4);
 	}
 
 	static void PlayDailyToDailyScene ()

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
-using System.Threading;
-using ElbeLor.Pelnoro.Conf;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Core.UI;
 using Facebook.Unity;
@@ -15,7 +11,7 @@ using Xunit;
 public class FacebookTests
 {
 	const string Graph = @"{""id"": ""1001"", ""name"": ""Ana"",
- ""friends"": [{""id"": ""2001"", ""name"": ""Bo"", ""picture"": ""http://127.0.0.1:8713/p/1""}, {""id"": ""2002"", ""name"": ""Cy"", ""picture"": ""http://127.0.0.1:8713/p/2""}],
+ ""friends"": [{""id"": ""2001"", ""name"": ""Bo"", ""picture"": """ + Game.Server + @"p/1""}, {""id"": ""2002"", ""name"": ""Cy"", ""picture"": """ + Game.Server + @"p/2""}],
  ""invitable_friends"": [{""id"": ""i1"", ""name"": ""Di"", ""picture"": ""p""}, {""id"": ""i2"", ""name"": ""Ed"", ""picture"": ""p""}, {""id"": ""i3"", ""name"": ""Flo"", ""picture"": ""p""}],
  ""apprequests"": [{""id"": ""r1"", ""from"": ""2001""}, {""id"": ""r2"", ""from"": ""2002""}]}";
 
@@ -23,18 +19,11 @@ public class FacebookTests
 	static bool Shows (string path) => GameObject.Find (path) != null;
 	static void Tap (string path) => Assert.Equal ("ok", Player.Tap (path));
 
-	// The main menu of a player at that level on a new phone, logged out of Facebook.
-	static string Enter (int level, int loginCount = 0)
+	// The main menu of a player at that level (Game.SavePlayer) on a new phone, logged out of Facebook.
+	static string Enter (int level, Action<UserDataStruct> set = null)
 	{
-		string folder = Game.NewDataFolder ();
 		FB.LogOut ();
-		Game.Reset (folder);
-		Configs.Init ();
-		UserData.Instance.Load ();
-		Data.Level = Data.CurrentLevel = level;
-		Data.TutorialProgress = 6;
-		Data.LoginCount = loginCount;
-		UserData.Instance.Save ();
+		string folder = Game.SavePlayer (level, set);
 		Game.Start (folder, 4);
 		return folder;
 	}
@@ -43,37 +32,13 @@ public class FacebookTests
 	static void WithFacebook (Action<Dictionary<string, string>> action)
 	{
 		Dictionary<string, string> saves = new Dictionary<string, string> ();
-		HttpListener server = new HttpListener ();
-		server.Prefixes.Add ("http://127.0.0.1:8713/");
-		server.Start ();
-		new Thread (() => {
-			try {
-				while (true) {
-					HttpListenerContext c = server.GetContext ();
-					string path = c.Request.Url.AbsolutePath;
-					if (c.Request.HttpMethod == "PUT")
-						lock (saves) saves [path] = new StreamReader (c.Request.InputStream).ReadToEnd ();
-					string body;
-					lock (saves) saves.TryGetValue (path, out body);
-					if (body == null || c.Request.HttpMethod == "PUT")
-						c.Response.StatusCode = body == null ? 404 : 200;
-					else
-						c.Response.OutputStream.Write (Encoding.UTF8.GetBytes (body));
-					c.Response.Close ();
-				}
-			} catch (Exception) {
-			}
-		}) { IsBackground = true }.Start ();
 		string graph = Path.Combine (Game.NewDataFolder (), "graph.json");
 		File.WriteAllText (graph, Graph);
 		FB.GraphFile = graph;
-		Environment.SetEnvironmentVariable ("PELNORO_SERVER", "http://127.0.0.1:8713/");
 		try {
-			action (saves);
+			Game.WithServer (saves, () => action (saves));
 		} finally {
-			Environment.SetEnvironmentVariable ("PELNORO_SERVER", null);
 			FB.GraphFile = null;
-			server.Stop ();
 		}
 	}
 
@@ -87,7 +52,7 @@ public class FacebookTests
 	public void LoginFromThePromptPaysTheFirstLoginBonusOnceAndLogoutGoesThroughTheWarning ()
 	{
 		WithFacebook (saves => {
-			Enter (1, 1);
+			Enter (1, d => d.LoginCount = 1);
 			Tap ("FacebookLoginDlg(Clone)/FacebookBtn");
 			Player.Run (1);
 			Assert.Contains ("Text \"+100\"", Player.Screen ());

@@ -1,9 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
-using System.Threading;
 using ElbeLor.Pelnoro.Conf;
 using ElbeLor.Pelnoro.Core;
 using UnityEngine;
@@ -14,20 +12,10 @@ public class MainMenuTests
 {
 	static UserDataStruct Data => UserData.Instance.GetService ();
 
-	// A returning player past the tutorials, saved by the game's UserData, then started to the main menu.
+	// A returning player past the tutorials (Game.SavePlayer), started to the main menu.
 	static string Enter (int level, Action<UserDataStruct> set = null, float seconds = 4)
 	{
-		string folder = Game.NewDataFolder ();
-		Game.Reset (folder);
-		Configs.Init ();
-		UserData.Instance.Load ();
-		Data.Level = Data.CurrentLevel = level;
-		Data.Chapter = Data.CurrentChapter = LevelManager.Instance.GetChapter (level);
-		Data.TutorialProgress = 6;
-		Data.LoginCount = 2;
-		Data.SaleCDStartTimeStamp = DateTime.Now.Ticks;
-		set?.Invoke (Data);
-		UserData.Instance.Save ();
+		string folder = Game.SavePlayer (level, set);
 		Game.Start (folder, seconds);
 		return folder;
 	}
@@ -164,32 +152,14 @@ public class MainMenuTests
 	[Fact]
 	public void ANewerForcedVersionOpensUpdateDlgOnceWithoutClose ()
 	{
-		HttpListener server = new HttpListener ();
-		server.Prefixes.Add ("http://127.0.0.1:8709/");
-		server.Start ();
-		new Thread (() => {
-			try {
-				while (true) {
-					HttpListenerContext context = server.GetContext ();
-					byte[] body = Encoding.UTF8.GetBytes ("2#1#Please update");
-					context.Response.OutputStream.Write (body, 0, body.Length);
-					context.Response.Close ();
-				}
-			} catch (Exception) {
-			}
-		}) { IsBackground = true }.Start ();
-		Environment.SetEnvironmentVariable ("PELNORO_SERVER", "http://127.0.0.1:8709/");
-		try {
+		Game.WithServer (new Dictionary<string, string> { ["/version.txt"] = "2#1#Please update" }, () => {
 			string folder = Enter (2);
 			Assert.True (Shows ("UpdateDlg(Clone)/UpdateBtn") && !Shows ("UpdateDlg(Clone)/CloseBtn"));
 			Player.Tap ("UpdateBtn");
 			Assert.StartsWith ("market://details?id=", Application.OpenedUrls.Single ());
 			Game.Start (folder, 4);
 			Assert.False (Shows ("UpdateDlg(Clone)"));
-		} finally {
-			Environment.SetEnvironmentVariable ("PELNORO_SERVER", null);
-			server.Stop ();
-		}
+		});
 	}
 
 	[Fact]

@@ -12,20 +12,10 @@ public class PlayTests
 {
 	static UserDataStruct Data => UserData.Instance.GetService ();
 
-	// A returning player past every tutorial, at that level, saved by the game's UserData, who taps Play.
+	// A returning player past every tutorial (Game.SavePlayer), who taps Play.
 	static string Play (int level, Action<UserDataStruct> set = null)
 	{
-		string folder = Game.NewDataFolder ();
-		Game.Reset (folder);
-		Configs.Init ();
-		UserData.Instance.Load ();
-		Data.Level = Data.CurrentLevel = level;
-		Data.Chapter = Data.CurrentChapter = LevelManager.Instance.GetChapter (level);
-		Data.TutorialProgress = 6;
-		Data.LoginCount = 1;
-		Data.SaleCDStartTimeStamp = DateTime.Now.Ticks;	// no super sale in the way
-		set?.Invoke (Data);
-		UserData.Instance.Save ();
+		string folder = Game.SavePlayer (level, set);
 		Enter (folder);
 		return folder;
 	}
@@ -227,9 +217,10 @@ public class PlayTests
 		Play (4, d => {
 			d.HasSavedProgress = true;
 			d.ProgressLevel = 4;
-			d.HintWordMap = new bool[] { true, true };
-			d.FillWordMap = new bool[30];
-			d.FillWordMap[25] = true;
+			d.HintWordMap = new bool[20];
+			d.HintWordMap[0] = true;
+			d.HintWordMap[5] = true;	// a blank cell of level 4's grid
+			d.FillWordMap = new bool[20];
 		});
 		Assert.Equal (".............", Grid ());
 		Assert.Equal (20, Data.FillWordMap.Length);

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Text;
-using System.Threading;
 using ElbeLor.Pelnoro.Core;
 using ElbeLor.Pelnoro.Core.UI;
 using UnityEngine;
@@ -12,13 +9,10 @@ using Xunit;
 
 public class ShopTests
 {
-	// A returning player whose saved data was first put in the given state.
-	static UserDataStruct Returning (string folder, Action<UserDataStruct> set)
+	// A returning player at that level (Game.SavePlayer), started to the main menu.
+	static UserDataStruct Returning (int level, Action<UserDataStruct> set = null)
 	{
-		Game.Start (folder);
-		set (UserData.Instance.GetService ());
-		UserData.Instance.Save ();
-		Game.Start (folder);
+		Game.Start (Game.SavePlayer (level, set));
 		return UserData.Instance.GetService ();
 	}
 
@@ -27,7 +21,7 @@ public class ShopTests
 	[Fact]
 	public void TheShopListsItsItemsAndAnUnpaidBuyIsRefused ()
 	{
-		UserDataStruct data = Returning (Game.NewDataFolder (), d => { });
+		UserDataStruct data = Returning (1);
 		Player.Tap ("MainSceneUI(Clone)/Shop");
 		Player.Run (1);
 		string screen = Player.Screen ();
@@ -46,8 +40,9 @@ public class ShopTests
 	[Fact]
 	public void APaidBuyGivesAndSavesCoinsNoAdsAndTheOffer ()
 	{
-		string folder = Game.NewDataFolder ();
-		UserDataStruct data = Returning (folder, d => { });
+		string folder = Game.SavePlayer (1);
+		Game.Start (folder);
+		UserDataStruct data = UserData.Instance.GetService ();
 		FakeStore.Pays = true;
 		try {
 			Player.Tap ("MainSceneUI(Clone)/Shop");
@@ -62,7 +57,8 @@ public class ShopTests
 		Assert.DoesNotContain ("Offer0", Player.Screen ());
 		Assert.DoesNotContain ("ItemNoAds", Player.Screen ());
 		Assert.Equal (20 + 3 * 158 + 76 + 5 * 150 + 210, ShopDlg.Instance.ScrollTransform.sizeDelta.y);
-		data = Returning (folder, d => { });
+		Game.Start (folder);
+		data = UserData.Instance.GetService ();
 		Assert.Equal (200 + 600 + 1000, data.Coin);
 		Assert.True (data.RemoveAdPurchased && data.PurchasedOneTimeOffer [0]);
 	}
@@ -70,7 +66,7 @@ public class ShopTests
 	[Fact]
 	public void ClosingTheShopOffersAVideoOnlyWhenNothingWasBought ()
 	{
-		UserDataStruct data = Returning (Game.NewDataFolder (), d => d.Level = 2);
+		UserDataStruct data = Returning (2);
 		Player.Tap ("MainSceneUI(Clone)/Shop");
 		Player.Tap ("ShopDlg(Clone)/Background/CloseBtn");
 		Player.Run (1);
@@ -86,32 +82,6 @@ public class ShopTests
 		Assert.False (Active ("RewardVideoDlg") || Active ("ShopDlg"));
 	}
 
-	// Serves adweights.json from the given text while the action runs.
-	static void WithServer (string weights, Action action)
-	{
-		HttpListener server = new HttpListener ();
-		server.Prefixes.Add ("http://127.0.0.1:8712/");
-		server.Start ();
-		new Thread (() => {
-			try {
-				while (true) {
-					HttpListenerContext context = server.GetContext ();
-					byte[] body = Encoding.UTF8.GetBytes (context.Request.Url.AbsolutePath == "/adweights.json" ? weights : "");
-					context.Response.OutputStream.Write (body, 0, body.Length);
-					context.Response.Close ();
-				}
-			} catch (Exception) {
-			}
-		}) { IsBackground = true }.Start ();
-		Environment.SetEnvironmentVariable ("PELNORO_SERVER", "http://127.0.0.1:8712/");
-		try {
-			action ();
-		} finally {
-			Environment.SetEnvironmentVariable ("PELNORO_SERVER", null);
-			server.Stop ();
-		}
-	}
-
 	static HashSet<string> Picks (Func<BaseAdManager> pick)
 	{
 		HashSet<string> names = new HashSet<string> ();
@@ -123,9 +93,9 @@ public class ShopTests
 	[Fact]
 	public void TheServersWeightsReplaceTheDefaultsAndAllZeroFallsBackToAdmob ()
 	{
-		WithServer ("{\"Banner\":{\"Admob\":0,\"Facebook\":100},\"Interstitial\":{\"UnityAds\":100,\"Admob\":0,\"Facebook\":0}," +
-			"\"RewardVideo\":{\"Admob\":0,\"AppLovin\":0,\"Facebook\":0,\"UnityAds\":0}}", () => {
-			Returning (Game.NewDataFolder (), d => d.Level = 20);
+		Game.WithServer (new Dictionary<string, string> { ["/adweights.json"] = "{\"Banner\":{\"Admob\":0,\"Facebook\":100},\"Interstitial\":{\"UnityAds\":100,\"Admob\":0,\"Facebook\":0}," +
+			"\"RewardVideo\":{\"Admob\":0,\"AppLovin\":0,\"Facebook\":0,\"UnityAds\":0}}" }, () => {
+			Returning (20);
 			ElbeLorAdManager ads = ElbeLorAdManager.Instance;
 			Assert.Equal (new[] { "FacebookAdManager" }, Picks (ads.GetBannerProvider));
 			Assert.Equal (new[] { "UnityAdsManager" }, Picks (ads.GetInterstitialProvider));
@@ -136,7 +106,7 @@ public class ShopTests
 	[Fact]
 	public void AProviderWithWeightZeroIsNeverPicked ()
 	{
-		Returning (Game.NewDataFolder (), d => d.Level = 20);
+		Returning (20);
 		Assert.Equal (new[] { "AdmobManager" }, Picks (ElbeLorAdManager.Instance.GetBannerProvider));
 		HashSet<string> picks = Picks (ElbeLorAdManager.Instance.GetInterstitialProvider);
 		Assert.Contains ("FacebookAdManager", picks);
@@ -150,7 +120,7 @@ public class ShopTests
 	[InlineData (20, true, false, false, true)]
 	public void AdsWaitForTheirStartLevelsAndNoAdsStopsBannerAndInterstitial (int level, bool noAds, bool banner, bool interstitial, bool video)
 	{
-		Returning (Game.NewDataFolder (), d => { d.Level = level; d.RemoveAdPurchased = noAds; });
+		Returning (level, d => d.RemoveAdPurchased = noAds);
 		Assert.Equal (banner, GlobalVariables.BannerActive);
 		Assert.Equal (banner ? -480 : -568, MainSceneUIManager.Instance.BottomButtons.transform.localPosition.y);
 		Assert.Equal (interstitial, !GlobalVariables.ResumeFromDesktop);
@@ -160,7 +130,7 @@ public class ShopTests
 	[Fact]
 	public void TheGamesVideoButtonGivesCoinsUpToTheDailyLimit ()
 	{
-		UserDataStruct data = Returning (Game.NewDataFolder (), d => { d.Level = 20; d.CurrentLevel = 20; d.TutorialProgress = 6; });
+		UserDataStruct data = Returning (20);
 		Player.Tap ("Play");
 		Player.Run (4);
 		Assert.Equal (-476, GameSceneUIManager.Instance.rewardVideoBtn.transform.localPosition.y);
@@ -189,9 +159,9 @@ public class ShopTests
 	[Fact]
 	public void ASaleAboveItsStartLevelCountsDownAndItsDialogOpensOncePerRun ()
 	{
-		Returning (Game.NewDataFolder (), d => d.Level = 6);
+		Returning (6, d => d.SaleCDStartTimeStamp = 0);
 		Assert.False (MainSceneUIManager.Instance.BtnSuperSale.activeSelf);
-		Returning (Game.NewDataFolder (), d => { d.Level = 7; d.TutorialProgress = 6; });
+		Returning (7, d => d.SaleCDStartTimeStamp = 0);
 		Assert.Matches ("^01:59:5[0-9]$", MainSceneUIManager.Instance.remainTm.text);
 		Assert.False (Active ("SuperSaleDlg"));
 		Player.Tap ("Play");
@@ -218,8 +188,7 @@ public class ShopTests
 	public void TheSaleAndItsCooldownEndAtTheirTimes (int saleSecondsAgo, int cooldownSecondsAgo, bool sale)
 	{
 		long now = DateTime.Now.Ticks;
-		UserDataStruct data = Returning (Game.NewDataFolder (), d => {
-			d.Level = 7;
+		UserDataStruct data = Returning (7, d => {
 			d.SaleStartTimeStamp = saleSecondsAgo == 0 ? 0 : now - saleSecondsAgo * 10000000L;
 			d.SaleCDStartTimeStamp = cooldownSecondsAgo == 0 ? 0 : now - cooldownSecondsAgo * 10000000L;
 		});

@@ -1,7 +1,4 @@
-using System;
-using System.Net;
-using System.Text;
-using System.Threading;
+using System.Collections.Generic;
 using ElbeLor.Pelnoro.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -41,29 +38,11 @@ public class StartTests
 	[InlineData ("null", false, false)]
 	public void TheVersionCheckSetsTheUpdateFlagsFromTheServersAnswer (string answer, bool show, bool force)
 	{
-		HttpListener server = new HttpListener ();
-		server.Prefixes.Add ("http://127.0.0.1:8651/");
-		server.Start ();
-		new Thread (() => {
-			try {
-				while (true) {
-					HttpListenerContext context = server.GetContext ();
-					byte[] body = Encoding.UTF8.GetBytes (context.Request.Url.AbsolutePath == "/version.txt" ? answer : "");
-					context.Response.OutputStream.Write (body, 0, body.Length);
-					context.Response.Close ();
-				}
-			} catch (Exception) {
-			}
-		}) { IsBackground = true }.Start ();
-		Environment.SetEnvironmentVariable ("PELNORO_SERVER", "http://127.0.0.1:8651/");
-		try {
+		Game.WithServer (new Dictionary<string, string> { ["/version.txt"] = answer }, () => {
 			Game.Start (Game.NewDataFolder ());
 			Assert.Equal (show, GlobalVariables.ShowUpdate);
 			Assert.Equal (force, GlobalVariables.ForceUpdate);
 			Assert.Equal (show ? 5 : 0, UserData.Instance.GetService ().FoundNewVersion);
-		} finally {
-			Environment.SetEnvironmentVariable ("PELNORO_SERVER", null);
-			server.Stop ();
-		}
+		});
 	}
 }

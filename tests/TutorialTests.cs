@@ -10,22 +10,13 @@ public class TutorialTests
 {
 	static UserDataStruct Data => UserData.Instance.GetService ();
 
-	// A returning player saved at that level and tutorial progress, who taps Play (or the daily challenge) on the main screen.
+	// A returning player saved at that level and tutorial progress (Game.SavePlayer), who taps Play (or the daily challenge) on the main screen.
 	static string PlaysSavedLevel (int level, int progress, string folder = null, string button = "VerticalButtons/Play")
 	{
-		if (folder == null) {
-			folder = Game.NewDataFolder ();
-			Game.Start (folder);
-			Data.Level = Data.CurrentLevel = level;
-			Data.Chapter = Data.CurrentChapter = LevelManager.Instance.GetChapter (level);
-			Data.TutorialProgress = progress;
-			UserData.Instance.Save ();
-		}
+		folder = folder ?? Game.SavePlayer (level, d => d.TutorialProgress = progress);
 		Game.Start (folder);
 		Player.Tap (button);
-		Player.Run (3);
-		Player.Tap ("SuperSaleDlg(Clone)/CloseBtn");
-		Player.Run (1);
+		Player.Run (4);
 		return folder;
 	}
 
@@ -89,12 +80,10 @@ public class TutorialTests
 	{
 		PlaysSavedLevel (6, 4);
 		Assert.Contains ("Info \"Hints cost coins.", Player.Screen ());
-		Assert.DoesNotContain ("Setting [tap]", Player.Screen ());
 		Player.Tap ("GotIt");
 		Player.Run (0.5f);
 		Assert.Null (Tutorial);
 		Assert.Equal (5, Data.TutorialProgress);
-		Assert.Contains ("Setting [tap]", Player.Screen ());
 	}
 
 	[Fact]

@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined }
 
-	public enum InitializationFailureReason { PurchasingUnavailable }
+	public enum InitializationFailureReason { }
 
 	public static class FakeStore
 	{

@@ -11,7 +11,7 @@ namespace AudienceNetwork {
 	public delegate void FBRewardedVideoAdBridgeCallback();
 	public delegate void FBRewardedVideoAdBridgeErrorCallback(string error);
 
-	public enum AdSize { BANNER_HEIGHT_50, BANNER_HEIGHT_90, RECTANGLE_HEIGHT_250 }
+	public enum AdSize { BANNER_HEIGHT_50 }
 
 	// The ad objects: created, registered to a GameObject, loaded, shown, disposed.
 	public abstract class Ad : IDisposable {

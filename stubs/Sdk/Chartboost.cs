@@ -6,8 +6,8 @@ using UnityEngine;
 
 #pragma warning disable 67 // the click events: nobody clicks here
 namespace ChartboostSDK {
-	public enum CBImpressionError { Internal, NoAdFound }
-	public enum CBClickError { Internal }
+	public enum CBImpressionError { NoAdFound }
+	public enum CBClickError { }
 
 	public class CBLocation {
 		public static readonly CBLocation Default = new CBLocation("Default");

@@ -36,7 +36,7 @@ namespace Firebase.Analytics {
 
 namespace Firebase.RemoteConfig {
 	public enum LastFetchStatus { Success, Failure, Pending }
-	public enum FetchFailureReason { Invalid, Throttled, Error }
+	public enum FetchFailureReason { Throttled, Error }
 
 	public class ConfigInfo {
 		public DateTime FetchTime { get; internal set; }
@@ -48,8 +48,6 @@ namespace Firebase.RemoteConfig {
 	public struct ConfigValue {
 		public string StringValue { get; internal set; }
 		public long LongValue { get { double d; return long.TryParse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l) ? l : double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (long)d : 0; } }
-		public double DoubleValue { get { return double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; } }
-		public bool BooleanValue { get { string s = (StringValue ?? "").ToLowerInvariant(); return s == "true" || s == "1" || s == "yes" || s == "on"; } }
 	}
 
 	public static class FirebaseRemoteConfig {

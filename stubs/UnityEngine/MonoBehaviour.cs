@@ -11,8 +11,6 @@ namespace UnityEngine {
 		public void InvokeRepeating(string method, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { target = this, method = method, at = Engine.time + time, repeat = repeatRate });
 		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == (object)this);
 		public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.target == (object)this && i.method == method);
-		public bool IsInvoking(string method) => Engine.invokes.Any(i => i.target == (object)this && i.method == method);
-		public bool IsInvoking() => Engine.invokes.Any(i => i.target == (object)this);
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (!gameObject.activeInHierarchy) {
@@ -25,11 +23,6 @@ namespace UnityEngine {
 			Engine.Step(co);
 			return co;
 		}
-		public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), method, 0).Invoke(this, null));
-		public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.coroutines) if (c.owner == (object)this && c.routine == routine) c.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == (object)this) c.done = true; }
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }
@@ -51,26 +44,10 @@ namespace UnityEngine {
 		public bool MoveNext() => keepWaiting;
 		public void Reset() { }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction {
-		readonly double until;
-		public WaitForSecondsRealtime(float time) { until = Engine.unscaledTime + time; }
-		public override bool keepWaiting => Engine.unscaledTime < until;
-	}
-	public sealed class WaitUntil : CustomYieldInstruction {
-		readonly Func<bool> pred;
-		public WaitUntil(Func<bool> predicate) { pred = predicate; }
-		public override bool keepWaiting => !pred();
-	}
-	public sealed class WaitWhile : CustomYieldInstruction {
-		readonly Func<bool> pred;
-		public WaitWhile(Func<bool> predicate) { pred = predicate; }
-		public override bool keepWaiting => pred();
-	}
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 		internal void Finish() { isDone = true; progress = 1; completed?.Invoke(this); }
 	}
@@ -146,13 +123,11 @@ namespace UnityEngine {
 		}
 		internal static string PathOf(GameObject g) => (object)g.rt.parent == null ? g.name : PathOf(g.rt.parent.gameObject) + "/" + g.name;
 
-		internal static Component NewComponent(Type t, GameObject go, bool require = true) {
+		internal static Component NewComponent(Type t, GameObject go) {
 			Component c = (Component)Activator.CreateInstance(t, true);
 			c.gameObject = go;
 			go.components.Add(c);
 			if (!go.template && c is Behaviour b) behaviours.Add(b);
-			if (require && t.GetCustomAttributes(typeof(RequireComponent), true).FirstOrDefault() is RequireComponent req)
-				foreach (Type need in req.types) if (need != null && (object)go.GetComponent(need) == null) go.AddComponent(need);
 			return c;
 		}
 

@@ -10,7 +10,6 @@ namespace UnityEngine {
 		static int nextId;
 		readonly int id = ++nextId;
 		public virtual string name { get => _name; set => _name = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 		public override bool Equals(object o) => o is Object u ? this == u : (o == null && destroyed);
 		public override int GetHashCode() => id;
@@ -20,35 +19,19 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) => !Dead(o);
 
 		public static void Destroy(Object obj, float t = 0) { if ((object)obj != null) Engine.pendingDestroy.Add((obj, Engine.time + t)); }
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if ((object)go != null) go.transform.root.gameObject.keep = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object {
-			List<T> r = new List<T>();
-			foreach (GameObject g in Engine.AllObjects(true)) {
-				if (g is T t) r.Add(t);
-				foreach (Component c in g.components) if (c is T ct) r.Add(ct);
-			}
-			return r.ToArray();
-		}
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Instantiate(original, parent, worldPositionStays, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Instantiate(original, null, false, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false, position, rotation);
 		public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, null, null);
 		public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Engine.Instantiate(original, parent, worldPositionStays, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Instantiate(original, null, false, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Instantiate(original, parent, false, position, rotation);
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None, HideAndDontSave = 61 }
 
 	public sealed class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
@@ -73,9 +56,6 @@ namespace UnityEngine {
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !template && ((object)rt.parent == null || rt.parent.gameObject.activeInHierarchy);
 		internal bool ActiveChain => active && ((object)rt.parent == null || rt.parent.gameObject.ActiveChain);
-		public bool isStatic { get; set; }
-		public HideFlags hideFlags { get; set; }
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value) {
 			if (active == value) return;
@@ -96,21 +76,14 @@ namespace UnityEngine {
 		public Component GetComponent(string type) { foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c; return null; }
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public Component GetComponentInChildren(Type t, bool includeInactive = false) => Engine.Tree(this).Where(g => includeInactive || g.ActiveChain).Select(g => g.GetComponent(t)).FirstOrDefault(c => (object)c != null);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			List<T> r = new List<T>();
 			foreach (GameObject g in Engine.Tree(this))
 				if (includeInactive || g.ActiveChain) r.AddRange(g.GetComponents<T>());
 			return r.ToArray();
 		}
-		public T GetComponentInParent<T>() {
-			for (Transform t = rt; (object)t != null; t = t.parent)
-				if (t.gameObject.ActiveChain) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default;
-		}
 
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => SendMessage(method, value, options, false);
-		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options, false);
 		internal void SendMessage(string method, object value, SendMessageOptions options, bool upwards) {
 			bool found = false;
 			for (GameObject g = this; (object)g != null; g = upwards ? g.rt.parent?.gameObject : null) {
@@ -121,10 +94,6 @@ namespace UnityEngine {
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name);
 		}
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => SendMessage(method, value, options, true);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			foreach (GameObject g in Engine.Tree(this).Where(g => g.activeInHierarchy).ToList()) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name) {
 			foreach (GameObject g in Engine.AllObjects(true))
@@ -132,26 +101,13 @@ namespace UnityEngine {
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) => Engine.AllObjects(true).FirstOrDefault(g => g.tag == tag);
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects(true).Where(g => g.tag == tag).ToArray();
 	}
 
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.rt;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public bool CompareTag(string t) => gameObject.tag == t;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => gameObject.GetComponent(t);
-		public Component GetComponent(string type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, value, options);
-		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessageUpwards(method, value, options);
-		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(method, value, options);
 	}
 
 	public class Behaviour : Component {

@@ -13,15 +13,12 @@ namespace UnityEngine {
 		// Every error and exception logged since the last Reset.
 		public static readonly List<string> Errors = new List<string>();
 		public static bool HasQuit => quitDone;
-		public static string DataPath { get => Application.dataPath; set => Application.dataPath = value; }
-		public static string PersistentDataPath { get => Application.persistentDataPath; set => Application.persistentDataPath = value; }
 
 		public static void AddScene(string name, Action build) {
 			int i = SceneManager.scenes.FindIndex(s => s.name == name);
 			if (i >= 0) SceneManager.scenes[i] = (name, build); else SceneManager.scenes.Add((name, build));
 		}
 
-		public static void Start(string scene) => Start(SceneManager.IndexOf(scene));
 		public static void Start(int scene) {
 			SceneManager.Switch(scene);
 			Engine.Frame();

@@ -5,13 +5,11 @@ using System.Net.Http;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene {
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool isLoaded => buildIndex >= 0 && buildIndex == SceneManager.active;
-		public bool IsValid() => buildIndex >= 0;
 	}
 
 	public static class SceneManager {
@@ -23,8 +21,6 @@ namespace UnityEngine.SceneManagement {
 		static int pendingFrame;
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
-		public static int sceneCount => active >= 0 ? 1 : 0;
-		public static int sceneCountInBuildSettings => scenes.Count;
 
 		internal static void Clear() { scenes.Clear(); active = pending = -1; pendingOp = null; sceneLoaded = null; sceneUnloaded = null; loadTime = 0; }
 		static Scene Of(int i) => new Scene { name = i >= 0 ? scenes[i].name : "", buildIndex = i };
@@ -35,13 +31,11 @@ namespace UnityEngine.SceneManagement {
 		}
 
 		public static Scene GetActiveScene() => Of(active);
-		public static Scene GetSceneByBuildIndex(int i) => Of(i);
 		public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(IndexOf(name), mode);
 		public static void LoadScene(int index, LoadSceneMode mode = LoadSceneMode.Single) {
 			if (index < 0 || index >= scenes.Count) throw new ArgumentException("Scene with build index " + index + " couldn't be loaded");
 			pending = index; pendingOp = null;
 		}
-		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(IndexOf(name), mode);
 		public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode = LoadSceneMode.Single) {
 			LoadScene(index, mode);
 			pendingOp = new AsyncOperation();
@@ -85,10 +79,6 @@ namespace UnityEngine.Networking {
 		public bool isDone { get; internal set; }
 	}
 	public class DownloadHandlerBuffer : DownloadHandler { }
-	public class DownloadHandlerTexture : DownloadHandler {
-		public Texture2D texture { get { Texture2D t = new Texture2D(100, 100); t.LoadImage(data); return t; } }
-		public static Texture2D GetContent(UnityWebRequest www) => ((DownloadHandlerTexture)www.downloadHandler).texture;
-	}
 	public class UploadHandler { public byte[] data { get; internal set; } }
 	public class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { this.data = data; } }
 
@@ -99,7 +89,6 @@ namespace UnityEngine.Networking {
 	// A real HTTP request, made synchronously when sent.
 	public class UnityWebRequest : IDisposable {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 		public string url { get; set; }
 		public string method { get; set; } = "GET";
 		public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
@@ -107,22 +96,17 @@ namespace UnityEngine.Networking {
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 		public bool isNetworkError { get; private set; }
-		public bool isHttpError => responseCode >= 400;
 		public long responseCode { get; private set; }
-		public int timeout { get; set; }
 
 		public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
 		public static UnityWebRequest Get(string url) => new UnityWebRequest(url);
 		public static UnityWebRequest Put(string url, string body) => Put(url, System.Text.Encoding.UTF8.GetBytes(body));
 		public static UnityWebRequest Put(string url, byte[] body) => new UnityWebRequest(url, "PUT") { uploadHandler = new UploadHandlerRaw(body) };
-		public void SetRequestHeader(string name, string value) => headers[name] = value;
 
 		public UnityWebRequestAsyncOperation SendWebRequest() {
 			try {
 				HttpRequestMessage req = new HttpRequestMessage(new HttpMethod(method), url);
 				if (uploadHandler != null) req.Content = new ByteArrayContent(uploadHandler.data);
-				foreach (var h in headers)
-					if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				using (HttpResponseMessage res = client.Send(req)) {
 					responseCode = (long)res.StatusCode;
 					downloadHandler.data = res.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
@@ -141,9 +125,5 @@ namespace UnityEngine.Networking {
 		}
 		public UnityWebRequestAsyncOperation Send() => SendWebRequest();
 		public void Dispose() { }
-	}
-
-	public static class UnityWebRequestTexture {
-		public static UnityWebRequest GetTexture(string url) => new UnityWebRequest(url) { downloadHandler = new DownloadHandlerTexture() };
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get => lp; set => lp = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
 		public Quaternion localRotation { get => lr; set => lr = value; }
-		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Quaternion rotation {
 			get => (object)_parent == null ? lr : _parent.rotation * lr;
 			set => lr = (object)_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
@@ -28,25 +27,17 @@ namespace UnityEngine {
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public void Translate(Vector3 v) => position += v;
-		public void Translate(float x, float y, float z) => position += new Vector3(x, y, z);
-		public void Rotate(Vector3 euler) => lr = lr * Quaternion.Euler(euler);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
 		public Transform parent { get => _parent; set => SetParent(value, true); }
 		public Transform root => (object)_parent == null ? this : _parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
-		List<Transform> Siblings => (object)_parent != null ? _parent.children : null;
-		public int GetSiblingIndex() => (object)_parent != null ? _parent.children.IndexOf(this) : Engine.roots.IndexOf(gameObject);
 		public void SetSiblingIndex(int i) {
 			if ((object)_parent != null) { _parent.children.Remove(this); _parent.children.Insert(System.Math.Min(i, _parent.children.Count), this); }
 			else if (Engine.roots.Remove(gameObject)) Engine.roots.Insert(System.Math.Min(i, Engine.roots.Count), gameObject);
 		}
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public bool IsChildOf(Transform p) { for (Transform t = this; (object)t != null; t = t._parent) if (ReferenceEquals(t, p)) return true; return false; }
 
 		public Transform Find(string path) {
 			Transform t = this;
@@ -58,7 +49,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild(string path) => Find(path);
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays) {
@@ -74,19 +64,12 @@ namespace UnityEngine {
 			}
 			Engine.Refresh(gameObject);
 		}
-		public void DetachChildren() { foreach (Transform c in new List<Transform>(children)) c.SetParent(null); }
 	}
 
 	public class RectTransform : Transform {
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
 		public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-		public void GetWorldCorners(Vector3[] corners) {
-			Rect r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-		}
 	}
 }

@@ -254,11 +254,6 @@ namespace ElbeLor.Pelnoro.Core
 
 		public bool CheckProgress() {
 			Debug.Log("CheckProgress");
-			// Maps saved for a grid of another size do not fit this level.
-			if(UserData.Instance.GetService().HintWordMap.Length != levelData.WordMap.Length || UserData.Instance.GetService().FillWordMap.Length != levelData.WordMap.Length) {
-				Debug.Log("WordMap Size Error");
-				return false;
-			}
 			for(int i = 0; i < UserData.Instance.GetService().HintWordMap.Length; i ++ ) {
 				if(UserData.Instance.GetService().HintWordMap[i] && levelData.WordMap[i] == ' ') {
 					Debug.Log("HintWordMap Error");
@@ -266,7 +261,7 @@ namespace ElbeLor.Pelnoro.Core
 				}
 			}
 			for(int i = 0; i < UserData.Instance.GetService().FillWordMap.Length; i ++ ) {
-				if(UserData.Instance.GetService().FillWordMap[i] && levelData.WordMap[i] == ' ') {
+				if(UserData.Instance.GetService().HintWordMap[i] && levelData.WordMap[i] == ' ') {
 					Debug.Log("FillWordMap Error");
 					return false;
 				}
@@ -319,7 +314,7 @@ namespace ElbeLor.Pelnoro.Core
 				}
 			}
 			for(int i = 0; i < UserData.Instance.GetService().DailyFillWordMap.Length; i ++ ) {
-				if(UserData.Instance.GetService().DailyFillWordMap[i] && levelData.WordMap[i] == ' ') {
+				if(UserData.Instance.GetService().DailyHintWordMap[i] && levelData.WordMap[i] == ' ') {
 					Debug.Log("FillWordMap Error");
 					return false;
 				}
