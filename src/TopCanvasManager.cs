@@ -35,9 +35,7 @@ public class TopCanvasManager : MonoBehaviour
 
 	public void UpdateCamera()
 	{
-		GetComponent<Canvas>().worldCamera = Camera.main;
-		GetComponent<Canvas>().sortingLayerName = "UI";
-		GetComponent<Canvas>().sortingOrder = UIConfig.DialogSortingOrder + 1;
+		Functions.Instance.UpdateCamera(gameObject, "UI", UIConfig.DialogSortingOrder + 1);
 	}
 
 	public void ShowTip(string text)

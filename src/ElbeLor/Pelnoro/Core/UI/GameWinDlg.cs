@@ -10,17 +10,8 @@ namespace ElbeLor.Pelnoro.Core.UI
 	/// </summary>
 	public class GameWinDlg : Dialog
 	{
-		private static GameWinDlg instance;
-		public static GameWinDlg Instance { get { return instance; } }
-
 		public Text titleText;
 		public GameObject btnContinue;
-
-		protected override void Awake()
-		{
-			base.Awake();
-			instance = this;
-		}
 
 		public override void Show()
 		{
