@@ -190,7 +190,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void SettingsThemeAndAskAFriend ()
+	public void SettingsAndAskAFriend ()
 	{
 		Play (13);
 		int shared = NativeShare.Shared.Count;
@@ -204,11 +204,6 @@ public class PlayTests
 		Player.Tap ("GameSettingDlg(Clone)/Home");
 		Player.Run (3);
 		Assert.Equal ("MainScene", SceneManager.GetActiveScene ().name);
-		Player.Tap ("VerticalButtons/Play");
-		Player.Run (3);
-		Player.Tap ("Theme");
-		Player.Run (3);
-		Assert.Equal ("ChapterScene", SceneManager.GetActiveScene ().name);
 	}
 
 	[Fact]
