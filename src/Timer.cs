@@ -8,15 +8,9 @@ using UnityEngine;
 /// </summary>
 public static class Timer
 {
-	// The handle of a scheduled action.
-	public class Task
-	{
-	}
-
-	public static Task Schedule(MonoBehaviour owner, float seconds, Action action)
+	public static void Schedule(MonoBehaviour owner, float seconds, Action action)
 	{
 		owner.StartCoroutine(Run(seconds, action));
-		return new Task();
 	}
 
 	static IEnumerator Run(float seconds, Action action)

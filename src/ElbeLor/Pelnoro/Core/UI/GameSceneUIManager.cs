@@ -43,7 +43,6 @@ namespace ElbeLor.Pelnoro.Core.UI
 		UnityEngine.Events.UnityAction eventListener;
 
 		private static GameSceneUIManager instance;
-		private static Timer.Task hl;
 
 		public static GameSceneUIManager Instance
 		{
