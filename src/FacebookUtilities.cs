@@ -32,6 +32,14 @@ public class FacebookUtilities : MonoBehaviour
 		instance = this;
 	}
 
+	// Facebook keeps its login between launches: a player still logged in gets friends and gifts at the start.
+	void Start ()
+	{
+		if (FB.IsLoggedIn) {
+			LoadFriends ();
+		}
+	}
+
 	public bool CheckFacebookLogin ()
 	{
 		return FB.IsLoggedIn;
@@ -102,7 +110,10 @@ public class FacebookUtilities : MonoBehaviour
 			Dictionary<string, object> request = (Dictionary<string, object>)entry;
 			messages [(string)((Dictionary<string, object>)request ["from"]) ["id"]] = (string)request ["id"];
 		}
-		MainSceneUIManager.Instance.CheckMessages ();
+		// At the start the main menu is not made yet; its ShowUI shows the badge.
+		if (MainSceneUIManager.Instance != null) {
+			MainSceneUIManager.Instance.CheckMessages ();
+		}
 	}
 
 	/// <summary>

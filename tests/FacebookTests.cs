@@ -187,6 +187,30 @@ public class FacebookTests
 	}
 
 	[Fact]
+	public void TheLoginIsKeptAcrossLaunchesAndAnotherPhonesSaveIsOfferedAtLaunch ()
+	{
+		WithFacebook (saves => {
+			string first = Enter (3);
+			LogIn ();
+			// Another phone further on, logged in to the same account: its save goes up.
+			string second = Game.SavePlayer (6);
+			FB.GraphFile = FB.GraphFile;
+			Game.Start (second, 4);
+			LogIn ();
+			Assert.Contains ("\"Level\":6", saves ["/saves/1001"]);
+			// The first phone launched again, without a tap.
+			FB.GraphFile = FB.GraphFile;
+			Game.Start (first, 4);
+			Assert.False (Shows ("BottomButtons/Facebook"));
+			string screen = Player.Screen ();
+			Assert.Contains ("MessageNum \"2\"", screen);
+			Assert.Contains ("Level \"6\"", screen);
+			Tap ("ForceRecoverDlg(Clone)/ConfirmBtn");
+			Assert.Equal (6, Data.Level);
+		});
+	}
+
+	[Fact]
 	public void AFriendToggledOffAndOnIsInvitedOnce ()
 	{
 		WithFacebook (saves => {

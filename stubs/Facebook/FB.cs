@@ -2,12 +2,11 @@
 // The social graph (the player's id and name, friends, invitable_friends, apprequests) is read from the
 // JSON file that the setting FACEBOOK_GRAPH names, or that a test sets in FB.GraphFile; login succeeds
 // when there is a graph. Graph answers are shaped as the Graph API's; changes (POST, DELETE) are written back
-// to the file, as the service keeps them.
+// to the file, as the service keeps them. The login is kept between launches in the player's data folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Facebook.Unity
@@ -21,31 +20,23 @@ namespace Facebook.Unity
 	{
 		string Error { get; }
 		bool Cancelled { get; }
-		string RawResult { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 	}
 
 	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
 	public interface IGraphResult : IResult { }
-	public interface IAppRequestResult : IResult
-	{
-		string RequestID { get; }
-		IEnumerable<string> To { get; }
-	}
+	public interface IAppRequestResult : IResult { }
 
 	class Result : ILoginResult, IGraphResult, IAppRequestResult
 	{
 		public string Error { get; set; }
 		public bool Cancelled { get; set; }
-		public string RawResult { get; set; }
 		public IDictionary<string, object> ResultDictionary { get; set; }
 		public AccessToken AccessToken { get; set; }
-		public string RequestID { get; set; }
-		public IEnumerable<string> To { get; set; }
 
 		public static Result Of(JObject json)
 		{
-			return new Result { RawResult = json.ToString(Formatting.None), ResultDictionary = (IDictionary<string, object>)Plain(json) };
+			return new Result { ResultDictionary = (IDictionary<string, object>)Plain(json) };
 		}
 
 		// JSON as the SDK's MiniJSON gives it: dictionaries, lists, strings, longs, doubles, bools.
@@ -69,12 +60,15 @@ namespace Facebook.Unity
 		static JObject graph;
 		static int requestCount;
 
-		// Setting the file starts afresh: logged out, the graph read again at the next login.
+		// Setting the file starts afresh: not initialized, logged out, the graph read again at the next login.
 		public static string GraphFile
 		{
 			get { return graphFile; }
-			set { graphFile = value; graph = null; LogOut(); }
+			set { graphFile = value; graph = null; IsInitialized = false; LogOut(); }
 		}
+
+		// The kept login: the user id, in the player's data folder.
+		static string LoginFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "facebook_login"); } }
 
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
@@ -82,6 +76,10 @@ namespace Facebook.Unity
 		public static void Init(InitDelegate onInitComplete = null)
 		{
 			IsInitialized = true;
+			// The login kept from the last launch, while the graph is of that account.
+			if (File.Exists(LoginFile) && ReadGraph() && (string)graph["id"] == File.ReadAllText(LoginFile)) {
+				AccessToken.CurrentAccessToken = new AccessToken { UserId = (string)graph["id"] };
+			}
 			onInitComplete?.Invoke();
 		}
 
@@ -89,16 +87,22 @@ namespace Facebook.Unity
 		{
 		}
 
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		static bool ReadGraph()
 		{
 			if (graph == null && !string.IsNullOrEmpty(graphFile) && File.Exists(graphFile)) {
 				graph = JObject.Parse(File.ReadAllText(graphFile));
 			}
-			if (graph == null) {
+			return graph != null;
+		}
+
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		{
+			if (!ReadGraph()) {
 				callback?.Invoke(new Result { Error = "No Facebook account on this device" });
 				return;
 			}
 			AccessToken.CurrentAccessToken = new AccessToken { UserId = (string)graph["id"] };
+			File.WriteAllText(LoginFile, (string)graph["id"]);
 			Result result = Result.Of(new JObject { ["user_id"] = (string)graph["id"] });
 			result.AccessToken = AccessToken.CurrentAccessToken;
 			callback?.Invoke(result);
@@ -107,6 +111,7 @@ namespace Facebook.Unity
 		public static void LogOut()
 		{
 			AccessToken.CurrentAccessToken = null;
+			File.Delete(LoginFile);
 		}
 
 		// Queries: GET /me, GET /me/<edge>, POST /me/<edge> (stores the form), DELETE /<object id>.
@@ -156,10 +161,7 @@ namespace Facebook.Unity
 			string id = (++requestCount).ToString();
 			List<string> ids = to == null ? new List<string>() : to.ToList();
 			UnityEngine.Debug.Log("Facebook request " + id + " \"" + message + "\" sent to " + string.Join(",", ids));
-			Result result = Result.Of(new JObject { ["request"] = id, ["to"] = string.Join(",", ids) });
-			result.RequestID = id;
-			result.To = ids;
-			callback?.Invoke(result);
+			callback?.Invoke(Result.Of(new JObject { ["request"] = id, ["to"] = string.Join(",", ids) }));
 		}
 	}
 }

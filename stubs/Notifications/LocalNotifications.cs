@@ -1,4 +1,5 @@
-// Stand-in for the phone's local notifications (the operating system's notification service is not available here).
+// Stand-in for the phone's local notifications (the operating system's notification service is not available here):
+// what is scheduled or cleared is written to the log and recorded in Scheduled.
 using System;
 using System.Collections.Generic;
 
@@ -28,12 +29,14 @@ namespace LocalNotifications
 		{
 			if (Authorized)
 			{
+				UnityEngine.Debug.Log("LocalNotification at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm") + ": " + notification.Title + ": " + notification.Body);
 				Scheduled.Add(notification);
 			}
 		}
 
 		public static void CancelAll()
 		{
+			UnityEngine.Debug.Log("LocalNotifications cleared");
 			Scheduled.Clear();
 		}
 	}

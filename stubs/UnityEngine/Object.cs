@@ -38,7 +38,6 @@ namespace UnityEngine {
 		internal bool active = true, template, keep;
 		internal readonly RectTransform rt;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types) {

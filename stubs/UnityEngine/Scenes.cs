@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement {
 
 	public struct Scene {
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 	}
 
 	public static class SceneManager {
@@ -20,10 +19,9 @@ namespace UnityEngine.SceneManagement {
 		static AsyncOperation pendingOp;
 		static int pendingFrame;
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static event UnityAction<Scene> sceneUnloaded;
 
-		internal static void Clear() { scenes.Clear(); active = pending = -1; pendingOp = null; sceneLoaded = null; sceneUnloaded = null; loadTime = 0; }
-		static Scene Of(int i) => new Scene { name = i >= 0 ? scenes[i].name : "", buildIndex = i };
+		internal static void Clear() { scenes.Clear(); active = pending = -1; pendingOp = null; sceneLoaded = null; loadTime = 0; }
+		static Scene Of(int i) => new Scene { name = i >= 0 ? scenes[i].name : "" };
 		internal static int IndexOf(string name) {
 			int i = scenes.FindIndex(s => s.name == name);
 			if (i < 0) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
@@ -58,10 +56,8 @@ namespace UnityEngine.SceneManagement {
 		}
 
 		internal static void Switch(int index) {
-			Scene old = Of(active);
 			foreach (GameObject g in Engine.roots.ToArray())
 				if (!g.keep) Engine.DestroyNow(g);
-			if (active >= 0) sceneUnloaded?.Invoke(old);
 			active = index;
 			loadTime = Engine.time;
 			Engine.deferAwake++;
@@ -82,9 +78,7 @@ namespace UnityEngine.Networking {
 	public class UploadHandler { public byte[] data { get; internal set; } }
 	public class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { this.data = data; } }
 
-	public class UnityWebRequestAsyncOperation : AsyncOperation {
-		public UnityWebRequest webRequest { get; internal set; }
-	}
+	public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
 	// A real HTTP request, made synchronously when sent.
 	public class UnityWebRequest : IDisposable {
@@ -95,7 +89,6 @@ namespace UnityEngine.Networking {
 		public UploadHandler uploadHandler { get; set; }
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
-		public bool isNetworkError { get; private set; }
 		public long responseCode { get; private set; }
 
 		public UnityWebRequest(string url, string method = "GET") { this.url = url; this.method = method; }
@@ -114,12 +107,11 @@ namespace UnityEngine.Networking {
 				}
 			} catch (Exception e) {
 				error = e.InnerException?.Message ?? e.Message;
-				isNetworkError = true;
 				downloadHandler.data = new byte[0];
 			}
 			isDone = true;
 			downloadHandler.isDone = true;
-			UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation { webRequest = this };
+			UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
 			op.Finish();
 			return op;
 		}
