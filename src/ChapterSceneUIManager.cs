@@ -64,6 +64,8 @@ public class ChapterSceneUIManager : MonoBehaviour
         {
             currentChapterLabel.text = "Chapter " + UserData.Instance.GetService().Chapter;
             currentProgressLabel.text = "Level " + UserData.Instance.GetService().Level;
+            currentChapterLabel.gameObject.SetActive(true);
+            currentLevel.SetActive(true);
             dailyChallenge.SetActive(false);
         }
         else

@@ -140,11 +140,12 @@ public class ElbeLorAdManager : MonoBehaviour
                 }
             }
 
-            // A weight key that is not an AdProvider name makes Enum.Parse throw, and a parsed
-            // provider missing from the dictionary throws KeyNotFoundException.
-            BaseAdManager ret = bannerProvider[(AdProvider)Enum.Parse(typeof(AdProvider), nextProvider)];
+            // A weight key that is not an AdProvider name makes Enum.Parse throw. A provider with
+            // no manager, such as AdColony, is dropped like one that is not loaded.
+            BaseAdManager ret;
+            bannerProvider.TryGetValue((AdProvider)Enum.Parse(typeof(AdProvider), nextProvider), out ret);
 
-            if (ret.IsBannerLoaded())
+            if (ret != null && ret.IsBannerLoaded())
             {
                 Debug.Log("AdInfo: get banner provider " + nextProvider);
                 return ret;
@@ -191,9 +192,10 @@ public class ElbeLorAdManager : MonoBehaviour
                 }
             }
 
-            BaseAdManager ret = interstitialProvider[(AdProvider)Enum.Parse(typeof(AdProvider), nextProvider)];
+            BaseAdManager ret;
+            interstitialProvider.TryGetValue((AdProvider)Enum.Parse(typeof(AdProvider), nextProvider), out ret);
 
-            if (ret.IsInterstitialLoaded())
+            if (ret != null && ret.IsInterstitialLoaded())
             {
                 Debug.Log("AdInfo: get interstitial provider " + nextProvider);
                 return ret;
@@ -237,9 +239,10 @@ public class ElbeLorAdManager : MonoBehaviour
                 }
             }
 
-            BaseAdManager ret = rewardVideoProvider[(AdProvider)Enum.Parse(typeof(AdProvider), nextProvider)];
+            BaseAdManager ret;
+            rewardVideoProvider.TryGetValue((AdProvider)Enum.Parse(typeof(AdProvider), nextProvider), out ret);
 
-            if (ret.IsRewardVideoLoaded())
+            if (ret != null && ret.IsRewardVideoLoaded())
             {
                 Debug.Log("AdInfo: get reward video provider " + nextProvider);
                 return ret;
@@ -338,8 +341,8 @@ public class ElbeLorAdManager : MonoBehaviour
         if (IsShowBanner())
         {
             Debug.Log("do show banner");
-            // Always picks again, replacing the current provider without destroying the old one's
-            // banner.
+            // Always picks again; the current provider's banner is destroyed before it is replaced.
+            DestroyBanner();
             currentBannerProvider = GetBannerProvider();
 
             if (currentBannerProvider != null)
@@ -468,7 +471,7 @@ public class ElbeLorAdManager : MonoBehaviour
 
     IEnumerator RetrieveDataCallback(string url)
     {
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         // Coroutine waits for the request; weights keep their Awake defaults until it finishes.
         yield return www.Send();
 

@@ -45,6 +45,10 @@ public class FacebookAdManager : BaseAdManager
 
     public override void RequestBanner()
     {
+        if (adView != null)
+        {
+            adView.Dispose();
+        }
         adView = new AdView(AdsConfig.FacebookBannerID, AdSize.BANNER_HEIGHT_50);
         adView.Register(gameObject);
 
@@ -186,7 +190,7 @@ public class FacebookAdManager : BaseAdManager
             rewardedVideoAd.Dispose();
         }
 
-        rewardedVideoAd = new RewardedVideoAd("YOUR_FACEBOOK_REWARDED_VIDEO_PLACEMENT_ID");
+        rewardedVideoAd = new RewardedVideoAd(AdsConfig.FacebookRewardVideoID);
         // Register OnLoad delegate
         rewardedVideoAd.Register(gameObject);
 

@@ -20,7 +20,7 @@ public class GameTools : MonoBehaviour
 
         psi.Arguments = QuoteArgument(Application.dataPath + "/GameTools/Python/load_info.py") + " " + QuoteArgument(Application.dataPath + "/GameTools/Excel/GameConfigs.xlsx") + " " + QuoteArgument(Application.dataPath+"/Resources/GameConfigs/");
         Debug.Log(psi.Arguments);
-        var errorcode = Process.Start(psi);
+        using var errorcode = Process.Start(psi);
         // Read output before waiting; waiting first can hang once the script fills the pipe
         // buffer.
         string strRst = errorcode.StandardOutput.ReadToEnd();

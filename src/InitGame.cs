@@ -88,7 +88,7 @@ public class InitGame : MonoBehaviour
     {
         // Response format is "version#forceFlag#text", for example "42#1#Please update" sets
         // updateText to "Please update" and ForceUpdate to true.
-        UnityWebRequest www = UnityWebRequest.Get(NetworkConfig.GetVersionURL);
+        using UnityWebRequest www = UnityWebRequest.Get(NetworkConfig.GetVersionURL);
         yield return www.Send();    
         string rawData = www.downloadHandler.text;
         // An empty or "null" body skips the update check, leaving ShowUpdate and ForceUpdate at

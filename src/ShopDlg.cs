@@ -114,7 +114,7 @@ public class ShopDlg : Dialog
 	public void ResizeScrollView ()
 	{
 		float scrollDeltaY = 0;
-		if (OneTimeOfferTransform.sizeDelta.y >= 0) {
+		if (OneTimeOfferTransform.sizeDelta.y > 0) {
 			scrollDeltaY += OffersParentTransform.sizeDelta.y;
 		}
 		int normalItemNum = 0;

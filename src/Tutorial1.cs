@@ -195,11 +195,13 @@ public class Tutorial1 : MonoBehaviour {
     void FixedUpdate()
     {
         // Any text in the preview means the player is swiping, so the hint animation resets and
-        // hides.
+        // hides, and starts again from its beginning once the swipe ends.
         if (TextPreview.instance.text != string.Empty)
         {
             t1 = 0;
             t2 = 0;
+            play = true;
+            interval = 0;
             lineRenderer1.SetPosition(1, points[0]);
             lineRenderer2.SetPosition(1, points[1]);
             lineRenderer1.gameObject.SetActive(false);

@@ -211,7 +211,7 @@ public class FacebookTests
 	}
 
 	[Fact]
-	public void AFriendToggledOffAndOnIsInvitedOnce ()
+	public void AFriendToggledOffAndOnOrBySelectAllIsInvitedOnceAlsoAfterLoggingInAgain ()
 	{
 		WithFacebook (saves => {
 			Enter (5);
@@ -222,6 +222,20 @@ public class FacebookTests
 			Tap ("i1");
 			Assert.Contains ("i1 [tap on]", Player.Screen ());
 			Tap ("BtnSend");
+			Assert.Equal (new[] { "i1", "i2", "i3" }, InviteFriendsDlg.Instance.selectedFriendsList.OrderBy (id => id));
+			// All off, one back on, then all on.
+			OpenInvites ();
+			Tap ("SelectAll");
+			Tap ("i1");
+			Tap ("SelectAll");
+			Assert.Equal (new[] { "i1", "i2", "i3" }, InviteFriendsDlg.Instance.selectedFriendsList.OrderBy (id => id));
+			Tap ("InviteFriendsDlg(Clone)/CloseBtn");
+			Tap ("Setting");
+			Tap ("DataSync");
+			Tap ("LogoutWarningDlg(Clone)/ConfirmBtn");
+			Tap ("MainSettingDlg(Clone)/CloseBtn");
+			LogIn ();
+			OpenInvites ();
 			Assert.Equal (new[] { "i1", "i2", "i3" }, InviteFriendsDlg.Instance.selectedFriendsList.OrderBy (id => id));
 		});
 	}

@@ -123,6 +123,9 @@ public class MainMenuTests
 		foreach (string b in new[] { "Sound", "Music", "Notification" })
 			Assert.Contains (b + " <Textures/ButtonIcons/Btn" + b + "Off>", screen);
 		Assert.False (Data.SoundEnabled || Data.MusicEnabled || Data.NotificationEnabled);
+		// Reminders back on leave the sound effects off.
+		Player.Tap ("MainSettingDlg(Clone)/Notification");
+		Assert.True (AudioManager.Instance.effectSource.mute);
 		Player.Tap ("MainSettingDlg(Clone)/Quit");
 		Player.Run (0.5f);
 		Assert.True (Shows ("QuitDlg(Clone)"));
@@ -131,7 +134,15 @@ public class MainMenuTests
 	[Fact]
 	public void TheChapterScreenShowsTheChapterAndLevelAndGoesBackOrHome ()
 	{
-		Enter (20, d => d.Spinned = true);
+		Enter (20, d => d.Spinned = d.IfDailyTutorialCompleted = d.IfDailyUITutorialCompleted = true);
+		// Reached from a daily game first, it shows the daily title, and home.
+		Player.Tap ("VerticalButtons/DailyChallenge");
+		Player.Run (4);
+		Player.Tap ("Theme");
+		Player.Run (2);
+		Assert.Contains ("DailyChallenge \"Daily Challenge\"", Player.Screen ());
+		Player.Tap ("ChapterSceneUI(Clone)/Home");
+		Player.Run (2);
 		Player.Tap ("VerticalButtons/Play");
 		Player.Run (3);
 		Player.Tap ("Theme");
@@ -202,6 +213,8 @@ public class MainMenuTests
 		Player.Tap ("WordFound1/Claim");
 		Player.Run (3);
 		Assert.Equal (coins + 20, Data.Coin);
+		// The coins' landing leaves the open dialog's shade on.
+		Assert.True (DialogManager.Instance.GetComponent<UnityEngine.UI.Image> ().enabled);
 		Assert.False (Shows ("Achievement/RedPoint"));
 		Assert.True (Shows ("WordFound1/Done"));
 	}

@@ -138,6 +138,7 @@ public class PlayTests
 		Player.Tap ("Hint");
 		Assert.NotNull (GameObject.Find ("ShopDlg(Clone)"));
 		Assert.Equal ("+...+..", Grid ());
+		Assert.Equal (2, AchievementManager.Instance.GetProgress (Constants.TypeHintUsed));
 	}
 
 	[Fact]

@@ -45,6 +45,13 @@ public class TutorialTests
 		Assert.Equal (pan.Find ("W0").position.x, line1.GetPosition (0).x, 3);
 		Assert.Equal (pan.Find ("H1").position.x, line2.GetPosition (0).x, 3);
 		Assert.Contains ("Info1 \"Swipe the letters W-H-O", Player.Screen ());
+		// A touch in the pause after a trace, when the hand is hidden: the trace plays again once the finger is up.
+		GameObject hand = Tutorial.Find ("Hand").gameObject;
+		while (hand.activeSelf)
+			Player.Run (0.05f);
+		Player.Drag ("CenterPoint/W0");
+		Player.Run (1.2f);
+		Assert.True (hand.activeSelf);
 
 		Swipe ("HOW");
 		Assert.DoesNotContain ("Letter(Clone)", Player.Screen ());

@@ -83,8 +83,8 @@ namespace ElbeLor.Pelnoro.Core
 
         /// <summary>
         /// Consumes one base letter per word letter, so repeated letters need repeated copies, for
-        /// example "ADD" fails against "ADE". Any leftover base letter passes only when every
-        /// letter matched, and an exact use of all letters always returns true.
+        /// example "ADD" fails against "ADE". The word passes only when every letter matched,
+        /// whether or not base letters are left over.
         /// </summary>
         bool IsWordFitBaseLetters(string baseStr, string wordStr) {
             Array c = wordStr.ToCharArray();
@@ -104,7 +104,7 @@ namespace ElbeLor.Pelnoro.Core
             if (basecArray.Count > 0 && pass) {
                 return true;
             }
-            if (basecArray.Count == 0) {
+            if (basecArray.Count == 0 && pass) {
                 return true;
             }
             return false;

@@ -469,7 +469,7 @@ namespace ElbeLor.Pelnoro.Core
 								alpha.a = 0.6f;
 								_letter.GetComponent<Image>().color = alpha;
 								RectTransform _rt = (RectTransform)_letter.transform;
-								_rt.sizeDelta = new Vector2(cellSize, cellSize);
+								_rt.sizeDelta = new Vector2(cellSize * CellSizeOffset * NewLetterBgFactor, cellSize * CellSizeOffset * NewLetterBgFactor);
 								cellTable [(i), (j)].letter = _letter;
 								cellTable [(i), (j)].hinted = true;
 								if(cellTable[i, j].coin != null) {
@@ -496,7 +496,7 @@ namespace ElbeLor.Pelnoro.Core
 								_letter.transform.localScale = new Vector3(1, 1, 1);
 								_letter.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 								RectTransform _rt = (RectTransform)_letter.transform;
-								_rt.sizeDelta = new Vector2(cellSize, cellSize);
+								_rt.sizeDelta = new Vector2(cellSize * CellSizeOffset * NewLetterBgFactor, cellSize * CellSizeOffset * NewLetterBgFactor);
 								cellTable [(i), (j)].letter = _letter;
 								cellTable [(i), (j)].filled = true;
 								if(cellTable[i, j].coin != null) {
@@ -1416,6 +1416,10 @@ namespace ElbeLor.Pelnoro.Core
 		}
 
 		public void MoveButterfly() {
+			// An empty word means the butterfly is gone, so there is nothing to move.
+			if(currButterflyWord == string.Empty) {
+				return;
+			}
 			if(CheckIfWordFilled(currButterflyWord)) {
 				FlyToTop();
 				Debug.Log("Get Next Word");

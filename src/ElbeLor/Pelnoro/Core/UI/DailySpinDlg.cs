@@ -283,9 +283,10 @@ namespace ElbeLor.Pelnoro.Core.UI
 
 				for (int i = 0; i < roulettSliceText.Length; ++i)
 				{
-					// Text sits one level deeper than the images, so its slice object is the
-					// great-grandparent.
-					if (roulettSliceText[i].transform.parent.parent.parent.gameObject.name != (rewardIndex + 1).ToString())
+					// A coin amount sits two levels below its slice and a discount amount three, so
+					// the slice object is the grandparent or the great-grandparent.
+					if (roulettSliceText[i].transform.parent.parent.gameObject.name != (rewardIndex + 1).ToString() &&
+						roulettSliceText[i].transform.parent.parent.parent.gameObject.name != (rewardIndex + 1).ToString())
 						roulettSliceText[i].color = Color.Lerp(orangeColor, new Color32(255, 255, 255, 0), time);
 				}
 				time += 2.0f * Time.fixedDeltaTime;
@@ -338,13 +339,13 @@ namespace ElbeLor.Pelnoro.Core.UI
 
 		void ShowCoinCallBack()
 		{
-			if (gameObject.activeSelf)
+			// Only this dialog's own claim, which sets Spinned as its coins start flying, ends it.
+			if (gameObject.activeSelf && UserData.Instance.GetService().Spinned)
 			{
 				ShowInviteFriendDlg();
 				Functions.Instance.RecreateDailySpinDlg();
+				Close();
 			}
-			// Runs even when the dialog is inactive.
-			Close();
 		}
 
 		public void CloseBtnClicked()

@@ -386,7 +386,7 @@ namespace ElbeLor.Pelnoro.Core.UI
         public void HintBtnClicked()
         {
             // The first-hint tutorial gives a hint for free and also clears any discount. It
-            // returns early, so the achievement counter below is skipped.
+            // returns early, so the achievement counter of bought hints is skipped.
             if (TutorialManager.Instance != null && TutorialManager.Instance.CheckCurrentTutorial(Tutorial.Phase.FirstHint))
             {
                 WordRegion.Instance.ShowHint();
@@ -407,10 +407,11 @@ namespace ElbeLor.Pelnoro.Core.UI
                     UserData.Instance.GetService().Coin -= GameConfig.HintPrice * (100 - discount) / 100;
                     UserData.Instance.GetService().HintUsedCount++;
 
-					Umeng.GA.Use ("hint", 1, 80);
+					Umeng.GA.Use ("hint", 1, GameConfig.HintPrice * (100 - discount) / 100);
 
                     Instance.coinLabel.text = UserData.Instance.GetService().Coin.ToString();
                     WordRegion.Instance.ShowHint();
+                    AchievementManager.Instance.AchievementProgressForward(Constants.TypeHintUsed, 1);
                 }
                 else
                 {
@@ -418,8 +419,6 @@ namespace ElbeLor.Pelnoro.Core.UI
                     DialogManager.Instance.ShowDialog("ShopDlg");
                 }
             }
-
-            AchievementManager.Instance.AchievementProgressForward(Constants.TypeHintUsed, 1);
         }
 
 		//

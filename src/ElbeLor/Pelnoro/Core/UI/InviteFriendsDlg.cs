@@ -152,9 +152,14 @@ namespace ElbeLor.Pelnoro.Core.UI
             AudioManager.Instance.PlayAudioEffect ("button");
             for (var i = 0; i < invitableFriendItemList.Count; i++)
             {
-                // Setting isOn to its current value fires no change event, so toggles already
-                // matching selectAll add nothing back.
-                invitableFriendItemList[i].GetComponentInChildren<Toggle>().isOn = selectAll.isOn;
+                // Setting isOn to its current value fires no change event, so a toggle already
+                // matching selectAll is handed to its handler here.
+                Toggle tog = invitableFriendItemList[i].GetComponentInChildren<Toggle>();
+                if (tog.isOn == selectAll.isOn)
+                {
+                    ToggleOne(invitableFriendItemList[i].name, tog);
+                }
+                tog.isOn = selectAll.isOn;
             }
         }
 
@@ -165,11 +170,15 @@ namespace ElbeLor.Pelnoro.Core.UI
         //called when user logged out
         public void ClearListAfterLogout()
         {
+            // The slide area gives back the 35.5 units each row added.
+            Vector2 size = slideArea.GetComponent<RectTransform>().sizeDelta;
+            slideArea.GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y - 35.5f * invitableFriendItemList.Count);
             for (int i = 0; i < invitableFriendItemList.Count; i++)
             {
                 Destroy(invitableFriendItemList[i]);
             }
             invitableFriendItemList.Clear();
+            selectedFriendsList.Clear();
         }
     }
 

@@ -85,11 +85,11 @@ namespace ElbeLor.Pelnoro.Core.UI
         }
         private void OnDisable()
         {
-            // Hiding the shown dialog by any route uses up the first-login bonus, but this path does
-            // not save it.
+            // Hiding the shown dialog by any route uses up the first-login bonus, and that is saved.
             if (shown && UserData.Instance.GetService().FirstTimeLogin)
             {
                 UserData.Instance.GetService().FirstTimeLogin = false;
+                UserData.Instance.Save();
             }
             EventManager.Instance.StopListening(Constants.CoinFlyComplete, eventListener);
         }

@@ -400,11 +400,11 @@ namespace ElbeLor.Pelnoro.Core.UI
         public void BtnDailyChallengeClicked()
         {
             Functions.Instance.UmengAnalysis("DailyChalangeBtnClick");
-            // && binds tighter than ||, so the date test is Year > today's year, or (Month <=
+            // && binds tighter than ||, so the date test is Year < today's year, or (Month <=
             // today's month and Year <= today's year). MonthlyProgress holds days of the month
             // already played.
             if (!UserData.Instance.GetService().IfDailyCompleted &&
-                (UserData.Instance.GetService().LastLoginYear > DateTime.Today.Year ||
+                (UserData.Instance.GetService().LastLoginYear < DateTime.Today.Year ||
                  UserData.Instance.GetService().LastLoginMonth <= DateTime.Today.Month &&
                  UserData.Instance.GetService().LastLoginYear <= DateTime.Today.Year) &&
                 !UserData.Instance.GetService().MonthlyProgress.Contains(DateTime.Today.Day))

@@ -187,9 +187,8 @@ namespace ElbeLor.Pelnoro.Core.UI
                 // duplicates.
                 NotificationManager.ClearNotifications();
                 NotificationManager.RegisterNotifications();
-                // Turning reminders on also unmutes sound effects, even when the sound setting is
-                // off.
-                AudioManager.Instance.SetAudioEffectMute(false);
+                // Sound effects follow the sound setting.
+                AudioManager.Instance.SetAudioEffectMute(!UserData.Instance.GetService().SoundEnabled);
             }
             UserData.Instance.Save();
 
