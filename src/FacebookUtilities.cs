@@ -162,7 +162,7 @@ public class FacebookUtilities : MonoBehaviour
 
 	IEnumerator Upload (string url, string json)
 	{
-		UnityWebRequest www = UnityWebRequest.Put (url, json);
+		using UnityWebRequest www = UnityWebRequest.Put (url, json);
 		yield return www.Send ();
 		if (!string.IsNullOrEmpty (www.error)) {
 			Debug.Log ("cloud save failed " + www.error);
@@ -176,7 +176,7 @@ public class FacebookUtilities : MonoBehaviour
 
 	IEnumerator Download (string url)
 	{
-		UnityWebRequest www = UnityWebRequest.Get (url);
+		using UnityWebRequest www = UnityWebRequest.Get (url);
 		yield return www.Send ();
 		UserDataStruct cloudData = null;
 		if (string.IsNullOrEmpty (www.error) && !string.IsNullOrEmpty (www.downloadHandler.text)) {

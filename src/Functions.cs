@@ -130,7 +130,7 @@ public class Functions : MonoBehaviour
 
 	IEnumerator LoadPicture(Image image, string url)
 	{
-		UnityWebRequest www = UnityWebRequest.Get(url);
+		using UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.Send();
 		if (!image || !string.IsNullOrEmpty(www.error))
 		{

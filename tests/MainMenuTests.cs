@@ -182,6 +182,8 @@ public class MainMenuTests
 		try {
 			string folder = Enter (2);
 			Assert.Equal (5, GameConfig.DailyChallengeStartLevel);
+			// The fetch's continuation activates the values on a pool thread.
+			System.Threading.SpinWait.SpinUntil (() => File.Exists (Path.Combine (folder, "FirebaseRemoteConfig.json")), 5000);
 			Game.Start (folder, 4);
 			Assert.Equal (2, GameConfig.DailyChallengeStartLevel);
 			Assert.True (Shows ("VerticalButtons/DailyChallenge"));
