@@ -110,8 +110,8 @@ public class ChapterSceneUIManager : MonoBehaviour
         transition.GetComponent<Transition>().PlayFadeOutAnim();
         Timer.Schedule(this, 0.6f,
                 () =>
-                {string scene = GlobalVariables.fromScene;
-                    UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+                {
+                    UnityEngine.SceneManagement.SceneManager.LoadScene(GlobalVariables.fromScene);
                 });
     }
 

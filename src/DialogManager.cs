@@ -55,7 +55,7 @@ public class DialogManager : MonoBehaviour
 
 	public void CreateDialog(GameObject root, string name)
 	{
-		GameObject dialog = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/Dialogs/" + name));
+		GameObject dialog = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/Dialogs/" + name));
 
 		dialog.transform.SetParent(root.transform);
 		dialog.transform.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
