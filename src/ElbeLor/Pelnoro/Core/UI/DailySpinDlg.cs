@@ -76,11 +76,11 @@ namespace ElbeLor.Pelnoro.Core.UI
 				GameObject rewardSlice = Instantiate(Resources.Load("Prefabs/UI/Widgets/RouletteRewardItem")) as GameObject;
 				rewardSlice.transform.SetParent(roulette.transform, false);
 				rewardSlice.transform.localPosition = DailySpinConfig.RoulettePos[index];
-				Quaternion id = new Quaternion();
+				Quaternion rotation = new Quaternion();
 				// Uses the same per-index angle from RouletteRads that Spin later targets for this
 				// index.
-				id.eulerAngles = new Vector3(0, 0, 360 - DailySpinConfig.RouletteRads[index]);
-				rewardSlice.transform.localRotation = id;
+				rotation.eulerAngles = new Vector3(0, 0, 360 - DailySpinConfig.RouletteRads[index]);
+				rewardSlice.transform.localRotation = rotation;
 
 				rewardSlice.name = (index + 1).ToString();
 
