@@ -141,15 +141,15 @@ namespace ElbeLor.Pelnoro.Core.UI
 			// SaleStartTimeStamp is read as DateTime ticks. The sale ends SuperSaleTime seconds
 			// after that and is compared against local DateTime.Now, so the result is the
 			// remaining time in ticks.
-			long elapsedTicks = saleStartDateTime.AddSeconds(SuperSaleConfig.SuperSaleTime).Ticks - DateTime.Now.Ticks;
+			long remainingTicks = saleStartDateTime.AddSeconds(SuperSaleConfig.SuperSaleTime).Ticks - DateTime.Now.Ticks;
             // At or after the end, the label keeps its last text.
-            if (elapsedTicks > 0)
+            if (remainingTicks > 0)
             {
 				// new DateTime(ticks) turns the remaining time into a date after year 1, and Hour,
 				// Minute and Second read only its time of day, so the text covers 00:00:00 to
 				// 23:59:59 and whole days are not shown. Example: 90 seconds left shows
 				// "00:01:30".
-				DateTime diff = new DateTime(elapsedTicks);
+				DateTime diff = new DateTime(remainingTicks);
                 remainTm.text = string.Format("{0:D2}", diff.Hour) + ":" + string.Format("{0:D2}", diff.Minute) + ":" +
                                string.Format("{0:D2}", diff.Second);
             }
