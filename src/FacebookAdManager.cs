@@ -61,9 +61,9 @@ public class FacebookAdManager : BaseAdManager
 
             // A 50-unit banner placed at converted screen height minus 50 sits flush with the
             // bottom edge.
-            double xadView = AudienceNetwork.Utility.AdUtility.convert(Screen.height) - 50;
+            double bannerY = AudienceNetwork.Utility.AdUtility.convert(Screen.height) - 50;
 
-            adView.Show(xadView);
+            adView.Show(bannerY);
 
             // Only these two scenes move their UI for the banner; in any other scene the banner
             // shows with no layout change.

@@ -20,11 +20,11 @@ public class GameTools : MonoBehaviour
 
         psi.Arguments = QuoteArgument(Application.dataPath + "/GameTools/Python/load_info.py") + " " + QuoteArgument(Application.dataPath + "/GameTools/Excel/GameConfigs.xlsx") + " " + QuoteArgument(Application.dataPath+"/Resources/GameConfigs/");
         Debug.Log(psi.Arguments);
-        using var errorcode = Process.Start(psi);
+        using var process = Process.Start(psi);
         // Read output before waiting; waiting first can hang once the script fills the pipe
         // buffer.
-        string strRst = errorcode.StandardOutput.ReadToEnd();
-        errorcode.WaitForExit();
+        string strRst = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
 
         Debug.Log("command output " + strRst);
 

@@ -28,7 +28,7 @@ public static class GlobalVariables
 	public static bool ForceUpdate = false;
 	public static bool ShopRewardVideoDisplayed = false;
 	public static bool ShowingTutorial = false;
-	public static int GameType = 1; 	// 1 stands for normal game, 2 stands for Crazy game
+	public static int GameType = Constants.NormalGame; 	// 1 stands for normal game, 2 stands for Crazy game
     public static int CurrWrongCombo = 0;
     public static int CurrentLevelExtraWordFoundNum = 0;
     public static int RewardRecallDay = 0;

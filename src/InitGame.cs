@@ -151,20 +151,20 @@ public class InitGame : MonoBehaviour
         GameObject topCanvas = Instantiate(Resources.Load<GameObject>("Prefabs/Common/TopCanvas"));
         yield return null;
         
-        GameObject mainSceneUI = (GameObject)Instantiate (Resources.Load<GameObject>("Prefabs/UI/MainSceneUI"));
+        GameObject mainSceneUI = Instantiate (Resources.Load<GameObject>("Prefabs/UI/MainSceneUI"));
         yield return null;
 
         GameObject gameSceneUI = (GameObject)Instantiate(Resources.Load("Prefabs/UI/GameSceneUI"));
         yield return null;
 
-        GameObject chapterSceneUI = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/UI/ChapterSceneUI"));
+        GameObject chapterSceneUI = Instantiate(Resources.Load<GameObject>("Prefabs/UI/ChapterSceneUI"));
         yield return null;
 
-        GameObject dailySceneUI = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/UI/DailySceneUI"));
+        GameObject dailySceneUI = Instantiate(Resources.Load<GameObject>("Prefabs/UI/DailySceneUI"));
         yield return null;
 
 
-        GameObject dialogs = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/UI/Dialogs/Dialogs"));
+        GameObject dialogs = Instantiate(Resources.Load<GameObject>("Prefabs/UI/Dialogs/Dialogs"));
         yield return null;
 
 

@@ -93,9 +93,9 @@ public class ShopDlg : Dialog
 	public void CheckOneTimeOffer ()
 	{
 		int itemCounter = 4;
-		bool[] temp = UserData.Instance.GetService ().PurchasedOneTimeOffer;
-		for (int i = 0; i < temp.Length; i++) {
-			if (temp [i]) {
+		bool[] purchasedOffers = UserData.Instance.GetService ().PurchasedOneTimeOffer;
+		for (int i = 0; i < purchasedOffers.Length; i++) {
+			if (purchasedOffers [i]) {
 				OneTimeOfferTransform.GetChild (i).gameObject.SetActive (false);
 				itemCounter--;
 			}
