@@ -24,9 +24,8 @@ public static class TimeManager
                 TimeSpan then = new System.TimeSpan(UserData.Instance.GetService().LastQuitTime);
                 TimeSpan now = new System.TimeSpan(System.DateTime.Now.Ticks);
 
-                TimeSpan ts = now.Subtract(then).Duration();
                 // Days truncates, so 47 hours away gives 1.
-                return ts.Days;
+                return now.Subtract(then).Duration().Days;
                 
             }
             

@@ -153,8 +153,7 @@ public class Tutorial1 : MonoBehaviour {
         // Once t1 passes 1 the Lerp stops at points[1], so the distance check ends this phase.
         if (Vector3.Distance(lineRenderer1.GetPosition(1), points[1]) > 0.01f && play)
         {
-            Vector3 temp = Vector3.Lerp(points[0], points[1], t1);
-            lineRenderer1.SetPosition(1, temp);
+            lineRenderer1.SetPosition(1, Vector3.Lerp(points[0], points[1], t1));
             t1 += 1.5f * Time.fixedDeltaTime;
             hand.SetActive(true);
             hand.transform.position = new Vector3(lineRenderer1.GetPosition(1).x, lineRenderer1.GetPosition(1).y, 0);

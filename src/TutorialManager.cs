@@ -34,23 +34,23 @@ public class TutorialManager : MonoBehaviour
 		Debug.Log ("Current tutorial progress is: " + UserData.Instance.GetService ().TutorialProgress);
 		int currentLevel = UserData.Instance.GetService ().Level;
 		Debug.Log ("Current level is:" + currentLevel);
-		int t = UserData.Instance.GetService ().TutorialProgress;
-		if (currentLevel == 1 && t <= 1) {
+		int progress = UserData.Instance.GetService ().TutorialProgress;
+		if (currentLevel == 1 && progress <= 1) {
 			currentTutorial = Instantiate (Resources.Load ("Prefabs/UI/Tutorials/Tutorial1")) as GameObject;
 			currentTutorial.SetActive (false);
 			currentTutorial.name = "1";
 			currentTutorial.transform.SetParent (this.transform, false);
-		} else if (currentLevel == 3 && t <= 3) {
+		} else if (currentLevel == 3 && progress <= 3) {
 			currentTutorial = Instantiate (Resources.Load ("Prefabs/UI/Tutorials/Tutorial2")) as GameObject;
 			currentTutorial.SetActive (false);
 			currentTutorial.name = "2";
 			currentTutorial.transform.SetParent (this.transform, false);
-		} else if (currentLevel == 6 && t <= 4) {
+		} else if (currentLevel == 6 && progress <= 4) {
 			currentTutorial = Instantiate (Resources.Load ("Prefabs/UI/Tutorials/Tutorial3")) as GameObject;
 			currentTutorial.SetActive (false);
 			currentTutorial.name = "3";
 			currentTutorial.transform.SetParent (this.transform, false);
-		} else if (currentLevel >= 12 && t < 6) {
+		} else if (currentLevel >= 12 && progress < 6) {
 			currentTutorial = Instantiate (Resources.Load ("Prefabs/UI/Tutorials/Tutorial4")) as GameObject;
 			currentTutorial.SetActive (false);
 			currentTutorial.name = "4";
