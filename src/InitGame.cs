@@ -244,9 +244,6 @@ public class InitGame : MonoBehaviour
 
     public void AdjustScreen()
     {
-        float screenY = Screen.height;
-        float screenX = Screen.width;
-        float camSize = Camera.main.orthographicSize;
         // The camera keeps a fixed width: half-height = 3.6 × height/width, so a 1080×1920 screen
         // gives 6.4.
         float hRatio = Screen.height * 1.0f / Screen.width;

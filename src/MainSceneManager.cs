@@ -126,9 +126,6 @@ public class MainSceneManager : MonoBehaviour
 
     public void AdjustScreen()
     {
-        float screenY = Screen.height;
-        float screenX = Screen.width;
-        float camSize = Camera.main.orthographicSize;
         float hRatio = Screen.height * 1.0f / Screen.width;
         float currHeight = 3.6f * hRatio;
         Camera.main.orthographicSize = currHeight;

@@ -971,8 +971,6 @@ namespace ElbeLor.Pelnoro.Core
 						letters[i].animating = true;
 					}
 					CellAnimeStart(letters[i], i);
-					int row = letters[i].row;
-					int col = letters[i].col;
 					if(letters[i].isCoinLetter) {
 						rewardNum += GameConfig.LetterCoin;
 					}
@@ -1193,7 +1191,6 @@ namespace ElbeLor.Pelnoro.Core
 					// A normal hint goes to the word with the fewest revealed letters.
 					KeyValuePair<string, int> first = hintCount.OrderBy(kvp => kvp.Value).First();
 					Debug.Log("Hint Word " + first.Key + " Hint Offset " + hintCount[first.Key]);
-					List<Cell> currAnswer = answerInfo[first.Key];
 					int currRow = answerInfo[first.Key][hintCount[first.Key]].row;
 					int currCol = answerInfo[first.Key][hintCount[first.Key]].col;
 					cellTable[currRow, currCol].hinted = true;

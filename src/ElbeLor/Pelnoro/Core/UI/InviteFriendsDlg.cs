@@ -132,10 +132,10 @@ namespace ElbeLor.Pelnoro.Core.UI
             {
                 selectedFriendsList.Remove(id);
             }
-            ShowL();
+            LogSelectedFriends();
         }
 
-        public void ShowL()
+        public void LogSelectedFriends()
         {
             foreach (var item in selectedFriendsList)
             {
