@@ -192,8 +192,8 @@ public class DailyContent : MonoBehaviour
             }
             if (starCount >= totalCost)
             {
-                int needCost = starCount - totalCost;
-                if (needCost < rewardInfos[index]["star"])
+                int currStar = starCount - totalCost;
+                if (currStar < rewardInfos[index]["star"])
                 {
                     // Not enough leftover stars: the Available overlay is turned off and no click
                     // listener is added.

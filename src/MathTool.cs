@@ -14,12 +14,12 @@ public static class MathTool
 		if (total <= 0) {
 			return "None";
 		}
-		int seed = UnityEngine.Random.Range(0, total);
+		int roll = UnityEngine.Random.Range(0, total);
 		foreach (KeyValuePair<string, int> kvp in dict) {
-			if (seed < kvp.Value) {
+			if (roll < kvp.Value) {
 				return kvp.Key;
 			}
-			seed -= kvp.Value;
+			roll -= kvp.Value;
 		}
 		return "None";
 	}
